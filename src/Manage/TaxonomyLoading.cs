@@ -836,7 +836,7 @@ namespace iFileCoreBase.Manage
             if (txPath.StartsWith("http:") || txPath.StartsWith("https"))
                 xsdFilePahArr = txPath.Split('/');
             else
-                xsdFilePahArr = txPath.Split('\\');
+                xsdFilePahArr = txPath.Split('\\', '/');
             string xsdFile = xsdFilePahArr[xsdFilePahArr.Length - 1];
             xsdFolder= txPath.Substring(0, txPath.Length - xsdFile.Length);
             return xsdFile;

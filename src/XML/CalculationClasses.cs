@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using iFileCoreBase.Objects;
-using iFileCoreBase.Network;
 using System.Xml;
 using iFileCoreBase.Manage;
 using System.Windows.Forms;

@@ -17,6 +17,7 @@ namespace iFileCoreBase.XML
 
 			defLkBx.DefinitionLinks = new List<DefinitionLink>();
 			defLkBx.Roles = new List<RoleRef>();
+			defLkBx.ArcRoles = new List<ArcRoleRef>();
 			XmlReader readr = XmlReader.Create(path);
 			while (readr.Read())
 			{
@@ -34,6 +35,12 @@ namespace iFileCoreBase.XML
 						xRR.RoleUri = readr.GetAttribute("roleURI");
 
 					defLkBx.Roles.Add(xRR);
+				}
+				else if (readr.LocalName == NodeName.arcroleRef && readr.NamespaceURI == NodeName.arcroleRefNs)
+				{
+					ArcRoleRef xARR = new ArcRoleRef();
+					xARR.ArcroleURI = readr.GetAttribute("arcroleURI");
+					defLkBx.ArcRoles.Add(xARR);
 				}
 				else if (readr.LocalName == "definitionLink" && readr.NamespaceURI == "http://www.xbrl.org/2003/linkbase")
 				{

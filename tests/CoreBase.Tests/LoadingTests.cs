@@ -1,0 +1,35 @@
+using System.Linq;
+using iFileCoreBase.Manage;
+using iFileCoreBase.Objects;
+using Xunit;
+
+namespace CoreBase.Tests
+{
+    public class LoadingTests
+    {
+        [Fact]
+        public void LoadEntireTaxonomyReadsTheWholeImportTree()
+        {
+            Sample.Load();
+            DTS dts = TaxonomyManaging._DTS;
+            TaxonomyManaging txm = new TaxonomyManaging();
+
+            Assert.Equal(new[] { "sample.xsd", "types.xsd" }, dts.XsdSchemas.Select(s => s.FileName).OrderBy(s => s));
+            XsdSchema entry = dts.XsdSchemas.Single(s => s.FileName == "sample.xsd");
+            Assert.Equal("smp", entry.Prefix);
+            Assert.Contains(entry.Elements, e => e.Id == "smp_Cash");
+            Assert.Contains(dts.XsdSchemas.Single(s => s.FileName == "types.xsd").Elements, e => e.Id == "typ_Code");
+            Assert.Single(dts.PresentationLinkbases);
+            Assert.Single(dts.CalculationLinkbases);
+            Assert.Single(dts.DefinitionLinkbases);
+            Assert.Single(dts.LabelLinkbases);
+            Assert.Single(dts.ReferenceLinkbases);
+
+            Assert.Equal("Cash and cash equivalents", txm.GetLabelValue(Sample.Href("Cash"), "http://www.xbrl.org/2003/role/label"));
+            Assert.Equal("Balance Sheet", txm.GetExtendedLinks("").Single(l => l.RoleUri == Sample.BalanceSheet).Title);
+            TupleChildData director = dts.TplData.Single();
+            Assert.Equal("Director", director.ParentElement.Name);
+            Assert.Equal(new[] { "DirectorName", "DirectorFee" }, director.TupleChild.Select(c => c.ParentElement.Name));
+        }
+    }
+}
