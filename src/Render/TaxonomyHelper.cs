@@ -123,8 +123,8 @@ namespace iFileCoreBase.Render
             TreeNode trn1 = new TreeNode();
             trn1.Text = prsLink;
             tplChildForPrsLink = new List<TupleChildData>();
-            // Passing "" asks for arcs whose source concept is never the target of another arc in
-            // the role. These are the top-level arcs.
+            // Passing "" asks for the arcs from the root concepts of the role. These are the
+            // top-level arcs.
             List<PresentationArc> prArcs = GetPresentationArcs(prsLink, "");
             foreach (PresentationArc prArc in prArcs)
             {
@@ -169,30 +169,20 @@ namespace iFileCoreBase.Render
                 {
                     if (prL.Role == prsLink)
                     {
-                        foreach (PresentationArc p in prL.PresArcs)
+                        // The link holds one root arc, with a null FromHref, per root concept, and
+                        // the arcs from that concept are its children. With an empty source those
+                        // are the top-level arcs. Otherwise the children of the first node for the
+                        // source are its arcs, since every other node for it holds copies of them.
+                        if (from == "")
                         {
-                            // With an empty source, each arc is kept when no arc in the link
-                            // targets its source. This is quadratic in the number of arcs.
-                            if (from == "")
-                            {
-                                //Add if no parenst
-                                bool noparent = true;
-                                foreach (PresentationArc pi in prL.PresArcs)
-                                {
-                                    if (pi.ToHref == p.FromHref)
-                                    {
-                                        noparent = false;
-                                        break;
-                                    }
-
-                                }
-                                if (noparent)
-                                    list.Add(p);
-                            }
-                            else if (p.FromHref == from)
-                            {
-                                list.Add(p);
-                            }
+                            foreach (PresentationArc p in prL.PresArcs)
+                                list.AddRange(p.Children);
+                        }
+                        else
+                        {
+                            PresentationArc fromArc = txm.GetFlatPresentationArcs(prsLink, false, false).Find(p => p.ToHref == from);
+                            if (fromArc != null)
+                                list.AddRange(fromArc.Children);
                         }
                         // The sort relies on PresentationArc's own comparison. An unmatched role
                         // returns an empty, unsorted list.
@@ -256,7 +246,8 @@ namespace iFileCoreBase.Render
             this.calLink = calLink;
             TreeNode trn1 = new TreeNode();
             trn1.Text = calLink;
-            List<CalculationArc> calArcs = txm.GetCalculationArcs(calLink, "");
+            // The arcs from the root concepts are the children of the link's root arcs.
+            List<CalculationArc> calArcs = txm.GetCalculationArcs(calLink).SelectMany(c => c.Children).ToList();
             foreach (CalculationArc calArc in calArcs)
             {
                 TreeNode trn2 = new TreeNode();
@@ -356,28 +347,21 @@ namespace iFileCoreBase.Render
                 {
                     if (dfL.Role == dfLink)
                     {
+                        // Read as in GetPresentationArcs: the root arcs' children are the top-level
+                        // arcs, and the first node for a concept holds its arcs.
                         foreach (DefinitionArc d in dfL.DefArcs)
                         {
                             if (from == "")
                             {
-                                //Add if no parenst
-                                bool noparent = true;
-                                foreach (DefinitionArc di in dfL.DefArcs)
-                                {
-                                    if (di.ToHref == d.FromHref)
-                                    {
-                                        noparent = false;
-                                        break;
-                                    }
-                                }
-                                if (noparent)
-                                    list.Add(d);
+                                list.AddRange(d.Children);
                             }
-                            else if (d.FromHref == from)
+                            else
                             {
-                                list.Add(d);
+                                DefinitionArc fromArc = txm.GetDefinitionArcByHref(d, from);
+                                if (fromArc != null)
+                                    return fromArc.Children;
                             }
-                        }                       
+                        }
                         return list;
                     }
                 }
