@@ -335,8 +335,9 @@ namespace iFileCoreBase.XML
                     lstInsFns = new List<InstanceFootNote>();
 
                     // One InstanceFootNote is made per locator and outgoing arc pair. Its Id is
-                    // the fact id, and the text comes from the first footnote whose label matches
-                    // the arc's "to". If no label matches, FootnoteText stays unset.
+                    // the fact id, its labels are the locator's and the arc's "to", and the text
+                    // comes from the first footnote whose label matches the arc's "to". If no
+                    // label matches, FootnoteText stays unset.
                     foreach (var itmLctr in lstLctrs)
                     {
                         foreach (var itmFtArc in lstFtNtArcs)
@@ -345,6 +346,8 @@ namespace iFileCoreBase.XML
                             {
                                 insFn = new InstanceFootNote();
                                 insFn.Id = itmLctr.Href;
+                                insFn.FromFootnoteId = itmLctr.Label;
+                                insFn.ToFootnoteId = itmFtArc.ToFootnote;
                                 foreach (var itmFt in lstFtNts)
                                 {
                                     if (itmFtArc.ToFootnote == itmFt.label)
@@ -648,9 +651,9 @@ namespace iFileCoreBase.XML
                 {
                     insExpMem = null;
                     
-                    // A context member matches when its prefixDimension equals the dimension href.
+                    // A context member matches when its DimensionHref equals the dimension href.
                     // Members that match nothing keep whatever order values they already had.
-                    if ((insExpMem = insCtxs[i].explicitMembers.Find(p => p.prefixDimension == dimensions[dims])) != null)
+                    if ((insExpMem = insCtxs[i].explicitMembers.Find(p => p.DimensionHref == dimensions[dims])) != null)
                     {
                         insExpMem.DimensionOrder = dims;
                         for (j = 0; j < domainHrefs.Count; j++)

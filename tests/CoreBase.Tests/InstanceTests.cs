@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using iFileCoreBase.Manage;
+using iFileCoreBase.Objects;
+using iFileCoreBase.XML;
+using Xunit;
+
+namespace CoreBase.Tests
+{
+    public class InstanceTests
+    {
+        private static readonly XNamespace Xbrli = "http://www.xbrl.org/2003/instance";
+        private static readonly XNamespace Link = "http://www.xbrl.org/2003/linkbase";
+        private static readonly XNamespace Xlink = "http://www.w3.org/1999/xlink";
+        private static readonly XNamespace Smp = Sample.Ns;
+
+        private static InstanceData Read()
+        {
+            Sample.Load();
+            return new InstanceClass().ReadInstance(Sample.Instance);
+        }
+
+        private static ExplicitMember Member(string name) => new ExplicitMember()
+        {
+            DimensionNs = Sample.Ns, Dimension = "SegmentAxis", DomainNs = Sample.Ns, Domain = name,
+            DimensionHref = Sample.Href("SegmentAxis"), DomainHref = Sample.Href(name)
+        };
+
+        [Fact]
+        public void ReadInstanceReadsEveryPart()
+        {
+            InstanceData data = Read();
+
+            Assert.Equal(new[] { "D2024", "I2024", "I2024_Retail", "I2024_Wholesale" }, data.insCtxs.Select(c => c.Id));
+            InstanceContext retail = data.insCtxs[2];
+            Assert.True(retail.IsInstant);
+            Assert.Equal("RetailMember", retail.explicitMembers.Single().Domain);
+            Assert.Equal(new[] { "iso4217:EUR", "xbrli:shares", "xbrli:pure" }, data.insUns.Select(u => u.Measure));
+            Assert.Equal(9, data.insEls.Count);
+            Assert.Equal("sample.xsd", data.SchemaRef.Single());
+            InstanceFootNote footnote = data.insFns.Single();
+            Assert.Equal(new[] { "f1", "fact_f1", "fn1", "Includes deposits" },
+                new[] { footnote.Id, footnote.FromFootnoteId, footnote.ToFootnoteId, footnote.FootnoteText });
+            TupleInstance director = data.TplTnst.Single();
+            Assert.Equal(Sample.Href("Director"), director.ElementHref);
+            Assert.Equal(new[] { "Jane Doe", "5000" }, director.ChildElements.Select(e => e.value));
+        }
+
+        [Fact]
+        public void ValidContextsComeInTheOrderOfTheMembersAskedFor()
+        {
+            InstanceData data = Read();
+            InstanceClass.SetElementHrefs(ref data);
+            InstanceClass instance = new InstanceClass();
+
+            List<InstanceContext> contexts = instance.GetValidInstanceContexts(
+                new List<ExplicitMember>() { Member("WholesaleMember"), Member("RetailMember") }, data);
+
+            Assert.Equal(new[] { "I2024_Wholesale", "I2024_Retail" }, contexts.Take(2).Select(c => c.Id));
+            Assert.Equal(new[] { "D2024", "I2024" }, contexts.Skip(2).Select(c => c.Id).OrderBy(i => i));
+            Assert.Equal(new[] { "31-Dec-2024", "01-Jan-2024@31-Dec-2024" }, instance.GetUniqueDates(contexts).OrderBy(d => d.Length));
+            Assert.Equal(new[] { "40", "60" }, instance.GetValidElements(contexts.Take(2).ToList(), ref data).Select(e => e.value));
+            // Only contexts without members are valid when no member is asked for.
+            Assert.DoesNotContain(instance.GetValidInstanceContexts(new List<ExplicitMember>(), data), c => c.explicitMembers.Count > 0);
+        }
+
+        [Fact]
+        public void LoadInstanceDocumentsSetsHrefsFromTheLoadedSchemas()
+        {
+            // The schemaRef is relative, so the loader finds the schema in the download folder.
+            new TaxonomyLoading(Sample.Folder, null, null).LoadInstanceDocuments(new List<string>() { Sample.Instance }, false, true);
+
+            InstanceData data = TaxonomyManaging._Instances.Single();
+            Assert.Equal(Sample.Href("Cash"), data.insEls[0].ElementHref);
+            ExplicitMember member = data.insCtxs.Single(c => c.Id == "I2024_Retail").explicitMembers.Single();
+            Assert.Equal(Sample.Href("SegmentAxis"), member.DimensionHref);
+            Assert.Equal(Sample.Href("RetailMember"), member.DomainHref);
+        }
+
+        [Fact]
+        public void GenerateInstanceWritesWhatWasRead()
+        {
+            string path = Sample.TempFolder() + "out.xml";
+            InstanceClass.NamespacesPrefix = new Dictionary<string, string>() { { Sample.Ns, "smp" } };
+            try
+            {
+                bool generated = false;
+                new InstanceClass().GenerateInstance(Read(), "sample.xsd", new Dictionary<string, string>() { { "smp", Sample.Ns } },
+                    new List<string>() { Sample.Ns }, "", ref generated, path);
+                Assert.True(generated);
+            }
+            finally
+            {
+                InstanceClass.NamespacesPrefix = null;
+            }
+
+            XElement root = XDocument.Load(path).Root;
+            Assert.Equal(4, root.Elements(Xbrli + "context").Count());
+            Assert.Equal(new[] { "EUR", "Shares", "Pure" }, root.Elements(Xbrli + "unit").Select(u => (string)u.Attribute("id")));
+            Assert.Equal("smp:RetailMember", root.Descendants("{http://xbrl.org/2006/xbrldi}explicitMember").First().Value);
+            Assert.Equal(new[] { "100", "60", "40" }, root.Elements(Smp + "Cash").Select(e => e.Value));
+            Assert.Equal("Jane Doe", root.Element(Smp + "Director").Element(Smp + "DirectorName").Value);
+            XElement footnoteLink = root.Element(Link + "footnoteLink");
+            XElement loc = footnoteLink.Element(Link + "loc"), footnote = footnoteLink.Element(Link + "footnote"), arc = footnoteLink.Element(Link + "footnoteArc");
+            Assert.Equal("#f1", (string)loc.Attribute(Xlink + "href"));
+            Assert.Equal("fact_f1", (string)loc.Attribute(Xlink + "label"));
+            Assert.Equal("fn1", (string)footnote.Attribute(Xlink + "label"));
+            Assert.Equal(new[] { "fact_f1", "fn1" }, new[] { (string)arc.Attribute(Xlink + "from"), (string)arc.Attribute(Xlink + "to") });
+        }
+    }
+}
