@@ -265,6 +265,7 @@ namespace iFileCoreBase.Manage
                     {
                         TupleChildData objBase = new TupleChildData();
                         objBase.ParentElement = item;
+                        objBase.Href = xsdSch.FileName + "#" + item.Id;
                         objBase.TupleChild = new List<TupleChildData>();
                         foreach (TupleChild item1 in item.TupleChildren)
                         {
@@ -292,6 +293,7 @@ namespace iFileCoreBase.Manage
                                 else
                                 {
                                     objTmpChild.ParentElement = eleName;
+                                    objTmpChild.Href = tpleTax.GetHrefByPrefixName(strPrefix, strName);
                                     objTmpChild.MaxOccurs = item1.MaxOccurs;
                                     objTmpChild.MinOccurs = item1.MinOccurs;
                                 }
@@ -560,6 +562,7 @@ namespace iFileCoreBase.Manage
             {
                 TupleChildData objBase = new TupleChildData();
                 objBase.ParentElement = ele;
+                objBase.Href = tpleTax.GetHrefById(ele.Id);
                 objBase.TupleChild = new List<TupleChildData>();
                 foreach (TupleChild item1 in ele.TupleChildren)
                 {
@@ -578,6 +581,7 @@ namespace iFileCoreBase.Manage
                         else
                         {
                             objTmpChild.ParentElement = eleName;
+                            objTmpChild.Href = tpleTax.GetHrefByPrefixName(strPrefix, strName);
                             objTmpChild.MaxOccurs = item1.MaxOccurs;
                             objTmpChild.MinOccurs = item1.MinOccurs;
                         }

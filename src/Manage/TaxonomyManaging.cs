@@ -16,7 +16,7 @@ namespace iFileCoreBase.Manage
         private int tempIndex = -1;
         private List<CalculationArc> m_carcs = null;
         private List<PresentationArc> m_parcs = null;
-        public static DTS _DTS;
+        public static DTS _DTS = new DTS();
         public static List<InstanceData> _Instances;
         private string parentDomainsHref;
 

@@ -9,6 +9,7 @@ namespace iFileCoreBase.Objects
     /// One presentation parent-child arc. Through Children it can also act as a node in a tree
     /// built from these arcs.
     /// </summary>
+    [Serializable]
     public class PresentationArc : IComparable<PresentationArc>
     {
         private string _arcRole;

@@ -8,6 +8,7 @@ namespace iFileCoreBase.Objects
     /// Describes one element declaration from a taxonomy schema, as the XBRL renderer uses it to
     /// classify presentation nodes.
     /// </summary>
+    [Serializable]
     public class XsdElement
     {
         private string _TypedDomainRef;
@@ -68,6 +69,7 @@ namespace iFileCoreBase.Objects
     /// Names one child that a tuple element may hold, with optional occurrence bounds. Null means
     /// the schema gave no bound.
     /// </summary>
+    [Serializable]
     public class TupleChild
     {
         public string ElementRef { get; set; }

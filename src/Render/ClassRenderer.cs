@@ -6,6 +6,9 @@ using iFileCoreBase.Objects;
 using iFileCoreBase.XML;
 using System.Windows.Forms;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace iFileCoreBase.Render
 {
@@ -327,8 +330,8 @@ namespace iFileCoreBase.Render
         #endregion
     }
     /// <summary>
-    /// Turns an extracted filing into an EntireObject and returns the path that result is meant to
-    /// be stored under.
+    /// Turns a zipped filing into an EntireObject, stores it and returns the path it is stored
+    /// under.
     /// </summary>
     public class FinalObjectCreation
     {
@@ -350,9 +353,10 @@ namespace iFileCoreBase.Render
             string fileSuffix = System.DateTime.Now.ToString("dd_mm_yyyy_hh_mm_ss_tt");
             Directory.CreateDirectory(spath + fileSuffix);
             string upTexExtract = spath + fileSuffix;
+            ZipFile.ExtractToDirectory(ZipFilepathsource, upTexExtract);
 
-              // finalpath is the instance document found under the new folder. Everything below
-              // reads from it.
+              // finalpath is the instance document found among the extracted files. Everything
+              // below reads from it.
               finalpath = RenderingFunctions.FinInstanceFilePath(upTexExtract);
 
 
@@ -392,6 +396,7 @@ namespace iFileCoreBase.Render
                 foreach (InstanceElement insEle in insData.insEls)
                 {
                     insEle.ElementHref = txMagnager.GetHrefByPrefixName(insEle.ElementNs, insEle.Element);
+                    insEle.FootNotes = insData.insFns.Where(p => p.Id == insEle.footnoteId).Select(p => p.FootnoteText).ToList();
                 }
                 #endregion
 
@@ -548,9 +553,13 @@ namespace iFileCoreBase.Render
                 entobj.DtUnit = dtUnit;
                 entobj.Pobj = primeObjectArr;
                 entobj.Instancefilename = Path.GetFileName(finalpath);
-                // Only the path is built here. The name is the instance file name plus ".dev",
-                // inside SobjectsPath.
+                // The result is stored with the BinaryFormatter under the instance file name plus
+                // ".dev", inside SobjectsPath.
                 string outputPath = Settings.SobjectsPath + Path.GetFileName(finalpath) + ".dev";
+                using (FileStream fs = new FileStream(outputPath, FileMode.Create))
+                {
+                    new BinaryFormatter().Serialize(fs, entobj);
+                }
                 return outputPath;
         }
     }

@@ -1,0 +1,55 @@
+using System.Data;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using iFileCoreBase.Render;
+using Xunit;
+
+namespace CoreBase.Tests
+{
+    public class RenderTests
+    {
+        private static string[] Cells(DataRow row) => row.ItemArray.Select(c => c.ToString()).ToArray();
+
+        [Fact]
+        public void RenderingAFilingStoresItsSectionsUnitsAndTuples()
+        {
+            string work = Sample.TempFolder();
+            Directory.CreateDirectory(work + "filing");
+            foreach (string file in Directory.GetFiles(Sample.Folder))
+                File.Copy(file, work + "filing/" + Path.GetFileName(file));
+            ZipFile.CreateFromDirectory(work + "filing", work + "filing.zip");
+            foreach (string folder in new[] { "base", "uploads", "objects" })
+                Directory.CreateDirectory(work + folder);
+            Settings.BaseTexonomyPath = work + "base/";
+            Settings.UploadedTexonomyPath = work + "uploads/";
+            Settings.SobjectsPath = work + "objects/";
+
+            string path = new FinalObjectCreation().CreatFinalObject_GetPath(work + "filing.zip");
+
+            Assert.Equal(work + "objects/sample-instance.xml.dev", path);
+            EntireObject result;
+            using (FileStream fs = File.OpenRead(path))
+                result = (EntireObject)new BinaryFormatter().Deserialize(fs);
+
+            PrimeObject balanceSheet = result.Pobj.Single(p => p != null && p.Title == "Balance Sheet");
+            DataRow[] rows = balanceSheet.DtText.Rows.Cast<DataRow>().ToArray();
+            Assert.Contains(rows, r => Cells(r).Contains("Retail|" + Sample.Href("RetailMember")));
+            string[] cash = Cells(rows.Single(r => r[0].ToString() == "Cash and cash equivalents|" + Sample.Href("Cash")));
+            Assert.Contains("100|EUR|Includes deposits", cash);
+            Assert.Contains("60|EUR|", cash);
+            Assert.Contains("140|EUR|", Cells(rows.Single(r => r[0].ToString() == "Total assets|" + Sample.Href("Assets"))));
+
+            DataRow director = balanceSheet.DsTuple.Tables[Sample.Href("Director")].Rows.Cast<DataRow>().Single();
+            Assert.Equal("Jane Doe|", director[Sample.Href("DirectorName")]);
+            Assert.Equal("5000|EUR", director[Sample.Href("DirectorFee")]);
+
+            PrimeObject shares = result.Pobj.Single(p => p != null && p.Title == "Share Capital");
+            Assert.Contains(shares.DtText.Rows.Cast<DataRow>(), r => Cells(r).Contains("1000|Shares|"));
+
+            Assert.Equal(new[] { "Unit|Color", "EUR|#000000", "SHARES|#0000FF", "PURE|#800080" },
+                result.DtUnit.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+        }
+    }
+}
