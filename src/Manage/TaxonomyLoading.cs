@@ -421,15 +421,14 @@ namespace iFileCoreBase.Manage
             {
                 XDocument doc = XDocument.Load(filePath);
                 // Every attribute must be present, even if empty. A missing attribute throws, and
-                // an empty length value gives null. The minlength value is stored in MaxLength and
-                // maxlength in MinLength.
+                // an empty length value gives null.
                 lstCustType = doc.Descendants("type").Select(xele => new CustomItemType()
                 {
                     ItemTye = xele.Attribute("name").Value,
                     BaseItemType = xele.Attribute("base").Value,
                     Length = xele.Attribute("length").Value == "" ? (int?)null : Convert.ToInt32(xele.Attribute("length").Value),
-                    MaxLength = xele.Attribute("minlength").Value == "" ? (int?)null : Convert.ToInt32(xele.Attribute("minlength").Value),
-                    MinLength = xele.Attribute("maxlength").Value == "" ? (int?)null : Convert.ToInt32(xele.Attribute("maxlength").Value),
+                    MinLength = xele.Attribute("minlength").Value == "" ? (int?)null : Convert.ToInt32(xele.Attribute("minlength").Value),
+                    MaxLength = xele.Attribute("maxlength").Value == "" ? (int?)null : Convert.ToInt32(xele.Attribute("maxlength").Value),
                     Pattern = xele.Attribute("pattern").Value,
                 }).ToList();
             }

@@ -25,7 +25,7 @@ namespace iFileCoreBase.XML
         public const string Integer = "http://www.xbrl.org/2003/instance:integerItemType";
         public const string NonNegativeInteger = "http://www.xbrl.org/2003/instance:nonNegativeIntegerItemType";
         public const string Date = "http://www.xbrl.org/2003/instance:dateItemType";
-        public const string DateTime = "http://www.xbrl.org/2003/instance:datetimeItemType";
+        public const string DateTime = "http://www.xbrl.org/2003/instance:dateTimeItemType";
         public const string Boolean = "http://www.xbrl.org/2003/instance:booleanItemType";
         public const string TokenType = "http://www.xbrl.org/2003/instance:tokenItemType";
 

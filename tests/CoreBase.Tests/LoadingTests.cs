@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using iFileCoreBase.Manage;
 using iFileCoreBase.Objects;
@@ -30,6 +31,20 @@ namespace CoreBase.Tests
             TupleChildData director = dts.TplData.Single();
             Assert.Equal("Director", director.ParentElement.Name);
             Assert.Equal(new[] { "DirectorName", "DirectorFee" }, director.TupleChild.Select(c => c.ParentElement.Name));
+        }
+
+        [Fact]
+        public void ATotalWithoutATotalLabelIsReportedBesideTheEntry()
+        {
+            string folder = Sample.TempFolder();
+            Sample.CopyTo(folder);
+            File.WriteAllText(folder + "sample-pre.xml",
+                File.ReadAllText(folder + "sample-pre.xml").Replace(" preferredLabel=\"http://www.xbrl.org/2003/role/totalLabel\"", ""));
+
+            new TaxonomyLoading(Sample.TempFolder(), null, null).LoadEntireTaxonomy(folder + "sample.xsd", true, true);
+
+            Assert.Equal("CALCULATION ERROR>> TOTAL LABEL NOT FOUND, SHEET: " + Sample.BalanceSheet + " ELEMENT :" + Sample.Href("Assets"),
+                File.ReadAllText(folder + "hycerrors_sample.txt"));
         }
     }
 }

@@ -16,9 +16,7 @@ namespace CoreBase.Tests
         public void RenderingAFilingStoresItsSectionsUnitsAndTuples()
         {
             string work = Sample.TempFolder();
-            Directory.CreateDirectory(work + "filing");
-            foreach (string file in Directory.GetFiles(Sample.Folder))
-                File.Copy(file, work + "filing/" + Path.GetFileName(file));
+            Sample.CopyTo(work + "filing");
             ZipFile.CreateFromDirectory(work + "filing", work + "filing.zip");
             foreach (string folder in new[] { "base", "uploads", "objects" })
                 Directory.CreateDirectory(work + folder);

@@ -34,6 +34,16 @@ namespace CoreBase.Tests
             return path;
         }
 
+        /// <summary>
+        /// Copies the sample taxonomy and instance into the given folder.
+        /// </summary>
+        public static void CopyTo(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(Folder))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        }
+
         public static void Load()
         {
             new TaxonomyLoading(TempFolder(), null, null).LoadEntireTaxonomy(Entry, true, true);
