@@ -33,7 +33,8 @@ namespace Example
 
             foreach (PrimeObject section in result.Pobj)
             {
-                if (section == null)
+                // A section whose table came out empty leaves a blank slot: no title, no table.
+                if (section == null || section.DtText == null)
                     continue;
                 Console.WriteLine();
                 Console.WriteLine("== " + section.Title + " (" + section.RoleUri + ")");
