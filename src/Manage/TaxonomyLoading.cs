@@ -105,9 +105,8 @@ namespace iFileCoreBase.Manage
                     foreach (string schemaPath in intData.SchemaRef)
                     {
                         // Each schema reference is loaded without a reset, so schemas shared
-                        // across instances are read only once. Note that false is passed for
-                        // loadAllLevelLinkbases here, not the argument that was given.
-                        LoadEntireTaxonomy(schemaPath, false, false);
+                        // across instances are read only once.
+                        LoadEntireTaxonomy(schemaPath, loadAllLevelLinkbases, false);
                     }
                     InstanceClass.SetElementHrefs(ref intData);
                     TaxonomyManaging._Instances.Add(intData);
@@ -333,9 +332,8 @@ namespace iFileCoreBase.Manage
                         }
                         foreach (PresentationArc item2 in item1.PresArcs)
                         {
-                            // Top-level arcs are passed a null parent. If a top-level arc is a
-                            // hypercube, reading the parent's children throws, and the empty catch
-                            // then ends the whole hypercube pass.
+                            // Top-level arcs are passed a null parent, so a top-level hypercube
+                            // has no siblings to search.
                             CheckHypercube(item2, null);
                         }
                     }
@@ -527,6 +525,7 @@ namespace iFileCoreBase.Manage
                 if (prac.Order != 1) { hycErrors.Add(prac.ToHref + " has order " + prac.Order + " in presentation linkbase"); }
                 // Siblings with the same target href as the hypercube are skipped, so only other
                 // branches are searched.
+                if (parentPrac != null)
                 foreach (PresentationArc item in parentPrac.Children)
                 {
                     if (item.ToHref == prac.ToHref)

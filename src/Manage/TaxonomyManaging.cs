@@ -652,6 +652,7 @@ namespace iFileCoreBase.Manage
             foreach (XsdSchema xSchem in _DTS.XsdSchemas)
             {
                 xSch = xSchem;
+                if (xSch.Elements.Count > 0) continue;
                 if(retLst.ContainsKey(xSch.Prefix))
                 {
                     if (retLst[xSch.Prefix] != xSch.TargetNamespace )
@@ -797,9 +798,9 @@ namespace iFileCoreBase.Manage
                     parentDomainsHref += dfArc.ToHref;
                     tempIndex = tempIndex + 1;
                 }
-                // A sibling at a shallower depth than the chain needs the last "::" segment
-                // removed. For example, "a::b::c" becomes "a::b".
-                if (currIndnt < tempIndex)
+                // A sibling at a shallower depth than the chain needs one "::" segment removed for
+                // each level it climbs. For example, "a::b::c" becomes "a::b".
+                while (currIndnt < tempIndex)
                 {
                     if (parentDomainsHref != "")
                     {
@@ -1142,6 +1143,7 @@ namespace iFileCoreBase.Manage
         {
             m_carcs = new List<CalculationArc>();
             List<CalculationArc> calarc = GetCalculationArcs(calclink);
+            if (calarc == null) return null;
             foreach (CalculationArc camAr in calarc)
             {
                 GetFlatCalculationArcsRecursive(camAr, getDistinct);
@@ -1432,10 +1434,6 @@ namespace iFileCoreBase.Manage
              return null;
          }
 
-         /// <summary>
-         /// Only the first top-level arc of the matching link is searched, because the return sits
-         /// inside the loop.
-         /// </summary>
          public Dictionary<string, List<string>> GetDimensionDomainList(string hycHref, string extLink)
          {
              foreach (PresentationLinkbase rLBase in _DTS.PresentationLinkbases)
@@ -1448,8 +1446,8 @@ namespace iFileCoreBase.Manage
                          foreach (PresentationArc prAc in rLink.PresArcs)
                          {
                              CheckForHypercube(prAc, ref details, hycHref);
-                             return details;
                          }
+                         return details;
                      }
                  }
              }

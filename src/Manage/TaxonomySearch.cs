@@ -106,14 +106,14 @@ namespace iFileCoreBase.Manage
                         if (Roleval)
                         {
                             // Dictionary.Add throws on a key that already exists. When the same
-                            // role matches for a second href, the exception is swallowed and the
-                            // first list is kept.
+                            // role matches for a second href, its hits join the first list.
                             try
                             {
                                 hs.Add(Role + " :Presentation", temp);
                             }
                             catch
                             {
+                                hs[Role + " :Presentation"].AddRange(temp);
                             }
                         }
                     }
@@ -140,9 +140,9 @@ namespace iFileCoreBase.Manage
             
         }
         /// <summary>
-        /// For each calculation arc, a direct match on the arc itself adds the href to temp. The
-        /// role is only recorded when Roleval is true. Roleval is cleared after each add, not at
-        /// the start of the method.
+        /// For each calculation arc, a direct match on the arc itself adds the href to temp and
+        /// marks the role as a hit, as does a match on a leaf below it. Roleval is cleared for each
+        /// arc, so only that arc's hits record the role.
         /// </summary>
         public void SearchCalculation()
         {
@@ -159,9 +159,11 @@ namespace iFileCoreBase.Manage
 
                             Role = pr.Role;
                             temp = new List<string>();
+                            Roleval = false;
                             if (x.ToHref == href)
                             {
                                 temp.Add(x.ToHref.ToString());
+                                Roleval = true;
                             }
                             else
                             {
@@ -178,6 +180,7 @@ namespace iFileCoreBase.Manage
                                 }
                                 catch
                                 {
+                                    hs[Role + " :Calculation"].AddRange(temp);
                                 }
                                 Roleval = false;
                             }
@@ -234,9 +237,11 @@ namespace iFileCoreBase.Manage
 
                             Role = pr.Role;
                             temp = new List<string>();
+                            Roleval = false;
                             if (x.ToHref == href)
                             {
                                 temp.Add(x.ToHref.ToString());
+                                Roleval = true;
                             }
                             else
                             {
@@ -256,6 +261,7 @@ namespace iFileCoreBase.Manage
                                 }
                                 catch
                                 {
+                                    hs[Role + " :Defination"].AddRange(temp);
                                 }
                                 Roleval = false;
                             }

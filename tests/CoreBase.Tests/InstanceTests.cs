@@ -76,6 +76,9 @@ namespace CoreBase.Tests
             ExplicitMember member = data.insCtxs.Single(c => c.Id == "I2024_Retail").explicitMembers.Single();
             Assert.Equal(Sample.Href("SegmentAxis"), member.DimensionHref);
             Assert.Equal(Sample.Href("RetailMember"), member.DomainHref);
+
+            new TaxonomyLoading(Sample.Folder, null, null).LoadInstanceDocuments(new List<string>() { Sample.Instance }, true, true);
+            Assert.Single(TaxonomyManaging._DTS.PresentationLinkbases);
         }
 
         [Fact]

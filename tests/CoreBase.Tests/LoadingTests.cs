@@ -46,5 +46,25 @@ namespace CoreBase.Tests
             Assert.Equal("CALCULATION ERROR>> TOTAL LABEL NOT FOUND, SHEET: " + Sample.BalanceSheet + " ELEMENT :" + Sample.Href("Assets"),
                 File.ReadAllText(folder + "hycerrors_sample.txt"));
         }
+
+        [Fact]
+        public void ATopLevelHypercubeIsCheckedAndTheCheckGoesOn()
+        {
+            string folder = Sample.TempFolder();
+            Sample.CopyTo(folder);
+            string balanceSheet = " <link:presentationLink xlink:type=\"extended\" xlink:role=\"" + Sample.BalanceSheet + "\">";
+            string Loc(string name, string label) => "<link:loc xlink:type=\"locator\" xlink:href=\"" + Sample.Href(name) + "\" xlink:label=\"" + label + "\"/>";
+            string Arc(string from, string to, int order) =>
+                "<link:presentationArc xlink:type=\"arc\" xlink:arcrole=\"http://www.xbrl.org/2003/arcrole/parent-child\" xlink:from=\"" + from + "\" xlink:to=\"" + to + "\" order=\"" + order + "\"/>";
+            // The first root of this link is the hypercube itself; the second holds it at order 2.
+            string tables = "<link:presentationLink xlink:type=\"extended\" xlink:role=\"http://example.com/role/Tables\">" +
+                Loc("SegmentTable", "T") + Loc("SegmentAxis", "X") + Loc("SegmentAbstract", "S") + Loc("SegmentTable", "T2") +
+                Arc("T", "X", 1) + Arc("S", "T2", 2) + "</link:presentationLink>";
+            File.WriteAllText(folder + "sample-pre.xml", File.ReadAllText(folder + "sample-pre.xml").Replace(balanceSheet, tables + balanceSheet));
+
+            new TaxonomyLoading(Sample.TempFolder(), null, null).LoadEntireTaxonomy(folder + "sample.xsd", true, true);
+
+            Assert.Contains(Sample.Href("SegmentTable") + " has order 2 in presentation linkbase", File.ReadAllLines(folder + "hycerrors_sample.txt"));
+        }
     }
 }

@@ -78,6 +78,7 @@ namespace CoreBase.Tests
             found = false;
             Assert.Equal(1, txm.GetElementFromCalculationLinkbase("http://example.com/role/Balance", Sample.Href("SharesIssued"), 0, ref found, ref link));
             Assert.False(found);
+            Assert.Null(txm.GetFlatCalculationArcs(Sample.Shares, false));
         }
 
         [Fact]
@@ -93,6 +94,35 @@ namespace CoreBase.Tests
             Assert.Equal(new[] { Sample.Href("RetailMember"), Sample.Href("WholesaleMember") }, txm.GetDimensionDomainListDefinition(table, false)[axis]);
             Assert.Equal(Sample.Href("SegmentDomain"), txm.GetDimensionDomainListDefinition(table, true)[axis].First());
             Assert.Equal(new[] { ArcRoleType.Hyc_All, ArcRoleType.Hyc_Dim, ArcRoleType.Dim_Dom, ArcRoleType.Dom_Mem }, txm.GetDefArcRoles());
+
+            // The hypercube stands under the second top-level arc of the link.
+            txm.GetPresentationArcs(Sample.BalanceSheet).Insert(0, txm.GetPresentationArcs(Sample.Shares).Single());
+            Assert.Equal(new[] { Sample.Href("RetailMember"), Sample.Href("WholesaleMember") }, txm.GetDimensionDomainList(table, Sample.BalanceSheet)[axis]);
+        }
+
+        private static DefinitionArc Member(string from, string to) =>
+            new DefinitionArc() { ArcRole = ArcRoleType.Dom_Mem, FromHref = Sample.Href(from), ToHref = Sample.Href(to) };
+
+        [Fact]
+        public void DomainChainsClimbBackToTheParentOfAShallowerSibling()
+        {
+            TaxonomyManaging txm = Load();
+            string table = Sample.Href("SegmentTable"), axis = Sample.Href("SegmentAxis");
+            DefinitionArc retail = TaxonomyManaging._DTS.DefinitionLinkbases.Single().DefinitionLinks.Single().DefArcs.Single()
+                .Children.Single(a => a.ToHref == table).Children.Single().Children.Single().Children.First();
+            DefinitionArc cash = Member("RetailMember", "Cash"), receivables = Member("Cash", "Receivables");
+            receivables.Children.Add(Member("Receivables", "Allowance"));
+            cash.Children.Add(receivables);
+            retail.Children.Add(cash);
+            retail.Children.Add(Member("RetailMember", "Assets"));
+            List<int> indents = null;
+            List<string> parents = null;
+
+            Assert.Equal(new[] { "RetailMember", "Cash", "Receivables", "Allowance", "Assets", "WholesaleMember" }.Select(Sample.Href),
+                txm.GetAllDomainHrefForDimHref(axis, table, ref indents, ref parents));
+            Assert.Equal(new[] { 0, 1, 2, 3, 1, 0 }, indents);
+            Assert.Equal(new[] { "", "RetailMember", "RetailMember::Cash", "RetailMember::Cash::Receivables", "RetailMember", "" },
+                parents.Select(p => p.Replace(Sample.Href(""), "")));
         }
 
         [Fact]

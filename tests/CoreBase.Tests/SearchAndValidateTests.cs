@@ -18,6 +18,14 @@ namespace CoreBase.Tests
             Assert.Equal(new[] { Sample.BalanceSheet + " :Presentation", Sample.BalanceSheet + " :Calculation", Sample.BalanceSheet + " :Defination" }, search.hs.Keys);
             Assert.Equal(new[] { Sample.Href("Cash") }, search.hs[Sample.BalanceSheet + " :Calculation"]);
 
+            // A root concept of a calculation or definition link is a direct hit.
+            TaxonomySearch total = new TaxonomySearch();
+            total.SearchPresentation("total ASSETS");
+            Assert.Equal(new[] { Sample.Href("Assets") }, total.hs[Sample.BalanceSheet + " :Calculation"]);
+            TaxonomySearch balance = new TaxonomySearch();
+            balance.SearchPresentation("balance sheet");
+            Assert.Equal(new[] { Sample.Href("BalanceSheetAbstract") }, balance.hs[Sample.BalanceSheet + " :Defination"]);
+
             TaxonomySearch none = new TaxonomySearch();
             none.SearchPresentation("assets assets");
             Assert.Empty(none.hs);
