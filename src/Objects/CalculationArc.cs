@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Xml;
 
 namespace iFileCoreBase.Objects
 {
@@ -141,9 +142,9 @@ namespace iFileCoreBase.Objects
                 sb.Append(@""" xlink:to=""");
                 sb.Append(cac.ToLabel);
                 sb.Append(@""" use=""optional"" order=""");
-                sb.Append(cac.Order);
+                sb.Append(XmlConvert.ToString(cac.Order));
                 sb.Append(@""" weight=""");
-                sb.Append(cac.Weight);
+                sb.Append(XmlConvert.ToString(cac.Weight));
                 sb.Append(@""" />");
                 sb.Append(System.Environment.NewLine);
             }

@@ -230,8 +230,8 @@ namespace iFileCoreBase.Objects
                     tx = XmlEncode(this.TypedDomian);
                     // A value split by '~' is written as one child per part only when the number
                     // of parts equals the number of simple refs. For example, "a~b" with two refs
-                    // gives two child elements. Empty parts are skipped, and the parts are not
-                    // escaped. Otherwise the whole value is written escaped.
+                    // gives two child elements. Empty parts are skipped, and each part is escaped.
+                    // Otherwise the whole value is written escaped.
                     simArr = this.TypedDomian.Split(new char[] { '~' });
                     if (refStr.SimpleRefs.Count == simArr.Length)
                     {
@@ -241,7 +241,7 @@ namespace iFileCoreBase.Objects
                         {
                             if (simArr[i] == "")
                                 continue;
-                            tx += "\n<" + refStr.SimpleRefs[i].Id.Replace('_', ':') + ">" + simArr[i] + "</" + refStr.SimpleRefs[i].Id.Replace('_', ':') + ">";
+                            tx += "\n<" + refStr.SimpleRefs[i].Id.Replace('_', ':') + ">" + XmlEncode(simArr[i]) + "</" + refStr.SimpleRefs[i].Id.Replace('_', ':') + ">";
                         }
                     }
                     return "<xbrldi:typedMember dimension='" + this.prefixDimension + "'><" + this.prefixTypedDt + ">" + tx + "</" + this.prefixTypedDt + "></xbrldi:typedMember>";
@@ -259,8 +259,7 @@ namespace iFileCoreBase.Objects
             }
         }
         /// <summary>
-        /// Orders by DimensionOrder, then DomainOrder. Ties return -1 rather than 0, so this
-        /// ordering is not symmetric for equal keys.
+        /// Orders by DimensionOrder, then DomainOrder. Equal keys compare as 0.
         /// </summary>
         public int CompareTo(ExplicitMember other)
         {
@@ -283,7 +282,7 @@ namespace iFileCoreBase.Objects
                 else if (this.DomainOrder > other.DomainOrder)
                     return 1;
                 else
-                    return -1;
+                    return 0;
             }
         }
     }

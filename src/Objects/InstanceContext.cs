@@ -299,9 +299,8 @@ namespace iFileCoreBase.Objects
                 ctxSB.Append("<xbrli:segment>" + Environment.NewLine);
                 foreach (ExplicitMember expMem in segExpMems)
                 {
-                    // This single-context form always writes explicitMember markup, even for typed
-                    // members. Only the list form below writes typedMember.
-                    ctxSB.Append(expMem.GetXml() + Environment.NewLine);
+                    // A non-empty TypedDomian selects typedMember markup, as in the list form below.
+                    ctxSB.Append((expMem.TypedDomian != null && expMem.TypedDomian != "" ? expMem.GetTypedXml() : expMem.GetXml()) + Environment.NewLine);
                 }
                 // No newline is added after the closing segment tag, so "</xbrli:entity>" follows
                 // on the same line.
@@ -321,7 +320,7 @@ namespace iFileCoreBase.Objects
                 ctxSB.Append("<xbrli:scenario>" + Environment.NewLine);
                 foreach (ExplicitMember expMem in scenExpMems)
                 {
-                    ctxSB.Append(expMem.GetXml() + Environment.NewLine);
+                    ctxSB.Append((expMem.TypedDomian != null && expMem.TypedDomian != "" ? expMem.GetTypedXml() : expMem.GetXml()) + Environment.NewLine);
                 }
                 ctxSB.Append("</xbrli:scenario>" + Environment.NewLine);
             }
@@ -557,7 +556,7 @@ namespace iFileCoreBase.Objects
 
         /// <summary>
         /// Contexts are ordered only by their members, position by position. Entity and dates play
-        /// no part. Equal member lists still return 1, so only the same instance compares as 0.
+        /// no part. Equal member lists, or two empty ones, compare as 0.
         /// </summary>
         public int CompareTo(InstanceContext other)
         {
@@ -602,7 +601,7 @@ namespace iFileCoreBase.Objects
                     return 1;
             }
 
-            return 1;
+            return 0;
         }
     }
 }

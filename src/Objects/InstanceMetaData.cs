@@ -92,27 +92,24 @@ namespace iFileCoreBase.Objects
             else
             {
 
-                // The loop walks the ChildTuples of this instance, not the ones of obj. It
-                // compares each one's ChildElements by position against obj's ChildElements, so
-                // obj needs at least as many child elements as each child tuple. The result is
-                // true once any leading pair has matched, even if a later pair breaks the run. If
-                // there are no child tuples, the result is false.
+                // Two tuples are equal when their child elements match by position, and so do their
+                // child tuples.
+                if (inT.ChildElements.Count != ChildElements.Count || inT.ChildTuples.Count != ChildTuples.Count) return false;
+                ew = true;
                 int xyz = 0;
-                foreach (var tt in ChildTuples)
+                for ( xyz = 0; xyz < ChildElements.Count; xyz++)
                 {
-                    for ( xyz = 0; xyz < tt.ChildElements.Count; xyz++)
-                    {
 
-                        // InstanceElement.Equals ignores value, so value is compared here as well.
-                        if (inT.ChildElements[xyz].Equals(tt.ChildElements[xyz]) && inT.ChildElements[xyz].value == tt.ChildElements[xyz].value)
-                        {
-                             ew = true;
-                        }
-                        else
-                        {
-                            break;
-                        }
+                    // InstanceElement.Equals ignores value, so value is compared here as well.
+                    if (!(inT.ChildElements[xyz].Equals(ChildElements[xyz]) && inT.ChildElements[xyz].value == ChildElements[xyz].value))
+                    {
+                        ew = false;
+                        break;
                     }
+                }
+                for (xyz = 0; ew && xyz < ChildTuples.Count; xyz++)
+                {
+                    ew = ChildTuples[xyz].Equals(inT.ChildTuples[xyz]);
                 }
                 return ew;
             }

@@ -87,12 +87,12 @@ namespace iFileCoreBase.Objects
         {
             if (this == other) return 0;
 
-            string thisValue = LabelValue;
-            string otherValue = other.LabelValue;
+            string thisValue = LabelValue ?? "";
+            string otherValue = other.LabelValue ?? "";
             int i;
 
-            // Empty label text sorts after any non-empty text.
-            if (thisValue == "") return 1;
+            // Empty or missing label text sorts after any non-empty text.
+            if (thisValue == "") return otherValue == "" ? 0 : 1;
             if (otherValue == "") return -1;
 
             // The loop only runs over the shorter of the two lengths, so neither string is indexed
@@ -120,7 +120,8 @@ namespace iFileCoreBase.Objects
                 }
             }
 
-            return -1;
+            // When one text is the start of the other, the shorter one sorts first.
+            return thisValue.Length.CompareTo(otherValue.Length);
         }
     }
 }

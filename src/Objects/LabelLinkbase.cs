@@ -68,8 +68,7 @@ namespace iFileCoreBase.Objects
                 sb.Append(System.Environment.NewLine);
             }
 
-            // Values are appended as they are, so any markup characters in them go into the XML
-            // unchanged.
+            // Label values are escaped, so markup characters in them stay text.
             foreach (LabelNode node in lbNodes)
             {
                 sb.Append(@"<link:label xlink:type=""resource"" xlink:label=""");
@@ -81,7 +80,7 @@ namespace iFileCoreBase.Objects
                 sb.Append(@""" id=""");
                 sb.Append(node.Id);
                 sb.Append(@""">");
-                sb.Append(node.LabelValue);
+                sb.Append(System.Security.SecurityElement.Escape(node.LabelValue));
                 sb.Append(@"</link:label>");
                 sb.Append(System.Environment.NewLine);
             }

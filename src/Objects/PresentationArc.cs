@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Xml;
 using System.ComponentModel;
 
 namespace iFileCoreBase.Objects
@@ -145,20 +146,14 @@ namespace iFileCoreBase.Objects
         }
 
         /// <summary>
-        /// Sorts by Order, ascending. A null argument sorts after this arc.
+        /// Sorts by Order, ascending. Equal orders compare equal, and a null argument sorts after
+        /// this arc.
         /// </summary>
         public int CompareTo(PresentationArc prsArc)
         {
             if (this == prsArc) return 0;
             else if (prsArc == null) return -1;
-            else if (Order <= prsArc.Order)
-            {
-                return -1;
-            }
-            else
-            {
-                return 1;
-            }
+            else return Order.CompareTo(prsArc.Order);
         }
 
         /// <summary>
@@ -183,9 +178,7 @@ namespace iFileCoreBase.Objects
                 sb.Append(pac.ToLabel);
                 // use is always written as optional. The Use property is not read here.
                 sb.Append(@""" use=""optional"" order=""");
-                // The double is written with the current culture's format. For example, 1.5
-                // becomes "1,5" under a culture that uses a decimal comma.
-                sb.Append(pac.Order);
+                sb.Append(XmlConvert.ToString(pac.Order));
 
                 // Only a non-default preferred label is written out. This keeps the output short.
                 if (pac.PreferredLabel != @"http://www.xbrl.org/2003/role/label")

@@ -45,6 +45,22 @@ namespace CoreBase.Tests
             TupleInstance director = data.TplTnst.Single();
             Assert.Equal(Sample.Href("Director"), director.ElementHref);
             Assert.Equal(new[] { "Jane Doe", "5000" }, director.ChildElements.Select(e => e.value));
+
+            TupleInstance again = new InstanceClass().ReadInstance(Sample.Instance).TplTnst.Single();
+            Assert.True(director.Equals(again));
+            again.ChildElements[1].value = "6000";
+            Assert.False(director.Equals(again));
+            again.ChildElements.RemoveAt(1);
+            Assert.False(director.Equals(again));
+        }
+
+        [Fact]
+        public void AContextWritesItsTypedMemberAsTyped()
+        {
+            InstanceContext context = Read().insCtxs[0];
+            context.explicitMembers.Add(new ExplicitMember() { prefixDimension = "smp:CodeAxis", prefixTypedDt = "smp:Code", TypedDomian = "A&B" });
+
+            Assert.Contains("<xbrldi:typedMember dimension='smp:CodeAxis'><smp:Code>A&amp;B</smp:Code></xbrldi:typedMember>", context.GetXml());
         }
 
         [Fact]

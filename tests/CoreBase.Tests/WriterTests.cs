@@ -121,11 +121,24 @@ namespace CoreBase.Tests
             string text = LabelLinkbase.GetLabelLinkbaseString(
                 new List<Locator>() { new Locator() { Href = Sample.Href("Cash"), Label = "loc_Cash" } },
                 new List<LabelArc>() { new LabelArc() { FromLabel = "loc_Cash", To = "lab_Cash" } },
-                new List<LabelNode>() { new LabelNode() { Label = "lab_Cash", Role = "http://www.xbrl.org/2003/role/terseLabel", Language = "en-GB", Id = "l1", LabelValue = "Cash" } });
+                new List<LabelNode>() { new LabelNode() { Label = "lab_Cash", Role = "http://www.xbrl.org/2003/role/terseLabel", Language = "en-GB", Id = "l1", LabelValue = "Cash & <cash equivalents>" } });
 
             LabelArc arc = new LabelClasses().ReadLabelLinkbase(Save(text, "lab.xml")).LabelLinks.Single().LabArcs.Single();
-            Assert.Equal(new[] { Sample.Href("Cash"), "Cash", "en", "http://www.xbrl.org/2003/role/terseLabel" },
+            Assert.Equal(new[] { Sample.Href("Cash"), "Cash & <cash equivalents>", "en", "http://www.xbrl.org/2003/role/terseLabel" },
                 new[] { arc.FromHref, arc.LabelValue, arc.Language, arc.Role });
+        }
+
+        [Fact]
+        public void ArcsSortConsistently()
+        {
+            List<LabelArc> labels = new[] { "", "Cash", "Ca", "", "Cash" }.Select(v => new LabelArc() { LabelValue = v }).ToList();
+            labels.Sort();
+            Assert.Equal(new[] { "Ca", "Cash", "Cash", "", "" }, labels.Select(l => l.LabelValue));
+            Assert.Equal(0, labels[0].CompareTo(new LabelArc() { LabelValue = "Ca" }));
+            Assert.Equal(0, labels[3].CompareTo(labels[4]));
+
+            Assert.Equal(0, Arc<PresentationArc>("Assets", "Cash", 1).CompareTo(Arc<PresentationArc>("Assets", "Allowance", 1)));
+            Assert.Equal(1, Arc<PresentationArc>("Assets", "Cash", 2).CompareTo(Arc<PresentationArc>("Assets", "Allowance", 1)));
         }
 
         [Fact]
