@@ -58,13 +58,13 @@ namespace iFileCoreBase.XML
                             calArc.ArcRole = reader.GetAttribute("arcrole", "http://www.w3.org/1999/xlink");
                             calArc.FromLabel = reader.GetAttribute("from", "http://www.w3.org/1999/xlink");
                             calArc.ToLabel = reader.GetAttribute("to", "http://www.w3.org/1999/xlink");
-                            // Weight is required here. A missing weight attribute makes
-                            // double.Parse throw, and both parses use the current culture.
-                            calArc.Weight = double.Parse(reader.GetAttribute("weight"));
+                            // Weight is required here. A missing weight attribute makes the
+                            // conversion throw.
+                            calArc.Weight = XmlConvert.ToDouble(reader.GetAttribute("weight"));
                             if (reader.GetAttribute("order") != null)
-                                calArc.Order = double.Parse(reader.GetAttribute("order"));
+                                calArc.Order = XmlConvert.ToDouble(reader.GetAttribute("order"));
                             if (reader.GetAttribute("priority") != null)
-                                calArc.Priority = double.Parse(reader.GetAttribute("priority"));
+                                calArc.Priority = XmlConvert.ToDouble(reader.GetAttribute("priority"));
                             if (reader.GetAttribute("show", "http://www.w3.org/1999/xlink") != null)
                                 calArc.Show = reader.GetAttribute("show", "http://www.w3.org/1999/xlink");
                             if (reader.GetAttribute("title", "http://www.w3.org/1999/xlink") != null)
@@ -201,8 +201,8 @@ namespace iFileCoreBase.XML
         }
        /// <summary>
        /// Every role used is added to roleTyps, or an existing entry is marked as used on
-       /// calculationLink. The role Href and new role ids take the link title, so titles should be
-       /// unique and usable as ids.
+       /// calculationLink. New role ids, and the role Href for them, take the link title, so titles
+       /// should be unique and usable as ids.
        /// </summary>
        public static string WriteCalculationLinkbase(ref List<RoleType> roleTyps, List<CalculationLink> CaLinks, string extSchFilNam)
         {
@@ -221,7 +221,7 @@ namespace iFileCoreBase.XML
                 RoleRef roleRef = new RoleRef();
                 roleRef.RoleUri = caLi.Role;
                 roleRef.Href = extSchFilNam + "#" + caLi.Title;
-                RoleList.Add(roleRef);
+                if (!RoleList.Exists(r => r.RoleUri == roleRef.RoleUri)) RoleList.Add(roleRef);
 
                 bool found = true;
                 foreach (RoleType rt in roleTyps)
@@ -229,9 +229,9 @@ namespace iFileCoreBase.XML
                     RoleType rtype = (RoleType)rt;
                     if (rtype.RoleUri == roleRef.RoleUri)
                     {
-                        // An existing role type gets the usage appended without a check, so
-                        // calling this twice adds the entry twice.
-                        rtype.UsedOn.Add("link:calculationLink");
+                        // An existing role type keeps its id and gets the usage once.
+                        roleRef.Href = extSchFilNam + "#" + rtype.Id;
+                        if (!rtype.UsedOn.Contains("link:calculationLink")) rtype.UsedOn.Add("link:calculationLink");
                         found = false;
                         break;
                     }

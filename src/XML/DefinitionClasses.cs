@@ -9,6 +9,7 @@ namespace iFileCoreBase.XML
 {
 	public class DefinitionClasses
 	{
+		private List<string> pathLabels = new List<string>();
 		public DefinitionLinkbase ReadDefinitionLinkbase(string path)
 		{
 
@@ -74,7 +75,7 @@ namespace iFileCoreBase.XML
 
 							//if we are a dimension arc, see whats going on here and set the context element
 							//it could be value, could be segment...
-							if (da.ArcRole == "http://xbrl.org/int/dim/arcrole/all")
+							if (da.ArcRole == "http://xbrl.org/int/dim/arcrole/all" || da.ArcRole == ArcRoleType.Hyc_NotAll)
 								da.ContextElement = readr.GetAttribute("contextElement", "http://xbrl.org/2005/xbrldt");
 
 							if (readr.GetAttribute("order") != null)
@@ -186,7 +187,9 @@ namespace iFileCoreBase.XML
 		{
 			// The arcs returned are copies. The recursion fills each copy's Children before
 			// attaching it, so a concept reached by two paths appears twice in the tree. An arc
-			// cycle below a root recurses without end.
+			// back to an ancestor or to itself is kept as a leaf, so a cycle ends there.
+			if (pathLabels.Contains(dfArc.ToLabel)) return;
+			pathLabels.Add(dfArc.ToLabel);
 			List<DefinitionArc> Arcs = GetDefinitionArcs(ref dfArcs, dfArc.ToLabel);
 			for (int i = 0; i < Arcs.Count; i++)
 			{
@@ -194,6 +197,7 @@ namespace iFileCoreBase.XML
 				GetDefinitionTreeRecursive(ref nDA, ref dfArcs);
 				dfArc.Children.Add(Arcs[i]);
 			}
+			pathLabels.RemoveAt(pathLabels.Count - 1);
 		}
 		private List<DefinitionArc> GetDefinitionArcs(ref List<DefinitionArc> dfArcs, string fromLabel)
 		{
@@ -250,24 +254,25 @@ namespace iFileCoreBase.XML
 			{
 				RoleRef xref = new RoleRef();
 				xref.RoleUri = link.Role;
-				// The roleRef href points into the extension schema using the link title as the
-				// fragment. It assumes the title matches a roleType id, and this method creates
-				// that roleType when none exists.
+				// The roleRef href points into the extension schema using the id of the roleType
+				// that has this role, or the link title for the roleType this method creates when
+				// none exists.
 				xref.Href = extSchFilNam + "#" + link.Title;
-				roleRefsToBeIncluded.Add(xref);
+				if (!roleRefsToBeIncluded.Exists(r => r.RoleUri == xref.RoleUri)) roleRefsToBeIncluded.Add(xref);
 
 				//we need to add in our roleType shiznik...
 				//go find if its in the role ref list
 				bool appendNewConcept = true;
-				// Matching is by role URI only, and the first match wins. UsedOn is appended every
-				// time, so a role shared by two links gets "link:definitionLink" twice.
+				// Matching is by role URI only, and the first match wins. UsedOn gets
+				// "link:definitionLink" once, even for a role shared by two links.
 				foreach (RoleType rT in roleTyps)
 				{
 					RoleType rTt = rT;
 					//note, we are taking the first ole finding... we should really be taking the best matching... later
 					if (rTt.RoleUri == xref.RoleUri)
 					{
-						rTt.UsedOn.Add("link:definitionLink");
+						xref.Href = extSchFilNam + "#" + rTt.Id;
+						if (!rTt.UsedOn.Contains("link:definitionLink")) rTt.UsedOn.Add("link:definitionLink");
 						appendNewConcept = false;
 						break;
 					}

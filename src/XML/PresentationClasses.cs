@@ -15,6 +15,7 @@ namespace iFileCoreBase.XML
     /// </summary>
     public class PresentationClasses
     {
+        private List<string> pathLabels = new List<string>();
 
         /// <summary>
         /// Collects every roleRef in the file. Each non-empty presentationLink becomes a list of
@@ -95,10 +96,8 @@ namespace iFileCoreBase.XML
 
                             if (xmlReader.GetAttribute("order") != null)
                             {
-                                // double.Parse uses the current culture, so how a value such as
-                                // "1.5" is read depends on that culture. A missing order leaves
-                                // the property at its default.
-                                presArc.Order = double.Parse(xmlReader.GetAttribute("order"));
+                                // A missing order leaves the property at its default.
+                                presArc.Order = XmlConvert.ToDouble(xmlReader.GetAttribute("order"));
                             }
                             if (xmlReader.GetAttribute("preferredLabel") != null)
                             {
@@ -117,7 +116,7 @@ namespace iFileCoreBase.XML
                             if (xmlReader.GetAttribute("priority") != null)
                             {
                                 presArc.Priority =
-                                    double.Parse(xmlReader.GetAttribute("priority"));
+                                    XmlConvert.ToDouble(xmlReader.GetAttribute("priority"));
                             }
                             if (xmlReader.GetAttribute("show",
                                     "http://www.w3.org/1999/xlink") != null)
@@ -233,12 +232,14 @@ namespace iFileCoreBase.XML
 
         /// <summary>
         /// Depth-first build of the tree. Every level receives fresh copies, so an arc reached
-        /// through two parents appears as two separate objects. An arc cycle would recurse without
-        /// end.
+        /// through two parents appears as two separate objects. An arc back to an ancestor or to
+        /// itself is kept as a leaf, so a cycle ends there.
         /// </summary>
         private void GetPresentationTreeRecursive(ref PresentationArc prArc, ref
                                                   List<PresentationArc> prArcs)
         {
+            if (pathLabels.Contains(prArc.ToLabel)) return;
+            pathLabels.Add(prArc.ToLabel);
             List<PresentationArc> prArcTo = GetPresentationArcs(ref prArcs, prArc.ToLabel);
             for (int i = 0; i < prArcTo.Count; i++)
             {
@@ -248,6 +249,7 @@ namespace iFileCoreBase.XML
                 // has its own subtree.
                 prArc.Children.Add(prArcTo[i]);
             }
+            pathLabels.RemoveAt(pathLabels.Count - 1);
         }
 
         /// <summary>
@@ -315,10 +317,10 @@ namespace iFileCoreBase.XML
             {
                 RoleRef roleR = new RoleRef();
                 roleR.RoleUri = presLink.Role;
-                // The href is the schema file name, then "#", then the link title. This matches
-                // the Id set on new role types, so the title has to be the roleType id.
+                // The href is the schema file name, then "#", then the link title, the Id set on
+                // new role types, or the Id of the role type that already has this role.
                 roleR.Href = extSchFilNam + "#" + presLink.Title;
-                roleRefs.Add(roleR);
+                if (!roleRefs.Exists(r => r.RoleUri == roleR.RoleUri)) roleRefs.Add(roleR);
 
                 //check if roletype is in roletypes, if not then add it
 
@@ -327,9 +329,10 @@ namespace iFileCoreBase.XML
                 {
                     if (roleT.RoleUri == roleR.RoleUri)
                     {
-                        // A matching role type gets another "link:presentationLink" entry each
-                        // time a link with that role is written.
-                        roleT.UsedOn.Add("link:presentationLink");
+                        // A matching role type keeps its id, and is marked as used on
+                        // presentationLink once.
+                        roleR.Href = extSchFilNam + "#" + roleT.Id;
+                        if (!roleT.UsedOn.Contains("link:presentationLink")) roleT.UsedOn.Add("link:presentationLink");
                         na = false;
                         break;
                     }
@@ -443,14 +446,15 @@ namespace iFileCoreBase.XML
                 RoleRef roleR = new RoleRef();
                 roleR.RoleUri = presLink.Role;
                 roleR.Href = extSchFilNam + "#" + presLink.Title;
-                roleRefs.Add(roleR);
+                if (!roleRefs.Exists(r => r.RoleUri == roleR.RoleUri)) roleRefs.Add(roleR);
 
                 bool na = true;
                 foreach (RoleType roleT in roleTyps)
                 {
                     if (roleT.RoleUri == roleR.RoleUri)
                     {
-                        roleT.UsedOn.Add("link:presentationLink");
+                        roleR.Href = extSchFilNam + "#" + roleT.Id;
+                        if (!roleT.UsedOn.Contains("link:presentationLink")) roleT.UsedOn.Add("link:presentationLink");
                         na = false;
                         break;
                     }

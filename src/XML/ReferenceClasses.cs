@@ -19,11 +19,13 @@ namespace iFileCoreBase.XML
 
             XmlReader xmlReader = XmlReader.Create(path);
 
-            // These lists cover every referenceLink in the file. Labels from different links can
-            // therefore pair with each other in the join below.
+            // These lists cover every referenceLink in the file. linkOf holds the link each item
+            // came from, so the join below pairs labels only within one link.
             List<ReferenceArc> refArcs = new List<ReferenceArc>();
             List<ReferenceNode> refLinks = new List<ReferenceNode>();
             List<Locator> refLocators = new List<Locator>();
+            Dictionary<object, int> linkOf = new Dictionary<object, int>();
+            int linkNo = 0;
 
             while (xmlReader.Read())
             {
@@ -31,6 +33,7 @@ namespace iFileCoreBase.XML
                     (xmlReader.NamespaceURI ==
                      ("http://www.xbrl.org/2003/linkbase")))
                 {
+                    linkNo++;
                     while (xmlReader.Read())
                     {
                         if ((xmlReader.LocalName == ("referenceArc")) &
@@ -39,14 +42,15 @@ namespace iFileCoreBase.XML
                         {
                             ReferenceArc refArc = new ReferenceArc();
 
-                            // The arcrole is read without the xlink namespace, unlike from and to.
-                            refArc.ArcRole = xmlReader.GetAttribute("arcrole");
+                            refArc.ArcRole = xmlReader.GetAttribute("arcrole",
+                                "http://www.w3.org/1999/xlink");
                             refArc.From = xmlReader.GetAttribute("from",
                                 "http://www.w3.org/1999/xlink");
                             refArc.To = xmlReader.GetAttribute("to",
                                 "http://www.w3.org/1999/xlink");
 
                             refArcs.Add(refArc);
+                            linkOf[refArc] = linkNo;
                         }
                         else if ((xmlReader.LocalName == ("loc")) &
                                 (xmlReader.NamespaceURI ==
@@ -60,6 +64,7 @@ namespace iFileCoreBase.XML
                                 "http://www.w3.org/1999/xlink");
 
                             refLocators.Add(refLocator);
+                            linkOf[refLocator] = linkNo;
                         }
                         else if ((xmlReader.LocalName == ("reference")) &
                         (xmlReader.NamespaceURI ==
@@ -183,6 +188,7 @@ namespace iFileCoreBase.XML
                             }
 
                             refLinks.Add(refLink);
+                            linkOf[refLink] = linkNo;
                         }
                         else if ((xmlReader.LocalName == ("referenceLink")) &
                             (xmlReader.NamespaceURI ==
@@ -203,11 +209,11 @@ namespace iFileCoreBase.XML
             {
                 foreach (ReferenceArc arc in refArcs)
                 {
-                    if (arc.From == loc.Label)
+                    if (arc.From == loc.Label && linkOf[arc] == linkOf[loc])
                     {
                         foreach (ReferenceNode refLink in refLinks)
                         {
-                            if (arc.To == refLink.Label)
+                            if (arc.To == refLink.Label && linkOf[refLink] == linkOf[arc])
                             {
                                 Reference reference = new Reference();
                                 reference.Hrefs = loc.Href;

@@ -43,17 +43,19 @@ namespace iFileCoreBase.XML
                     RenderingLinkbase.RoleRefs.Add(roleRef);
                 }
                 if ((xmlReader.LocalName == ("link")) &
-                    (xmlReader.NamespaceURI == ("http://xbrl.org/2008/generic")))
+                    (xmlReader.NamespaceURI == ("http://xbrl.org/2008/generic")) &
+                    (xmlReader.NodeType == XmlNodeType.Element))
                 {
                     GenLink generic = new GenLink();
 
                     generic.RoleUri = xmlReader.GetAttribute("role", "http://www.w3.org/1999/xlink");
                     generic.Type = xmlReader.GetAttribute("type", "http://www.w3.org/1999/xlink");
+                    RenderingLinkbase.GnLinks.Add(generic);
                 }
             }
             xmlReader.Close();
 
-            return null;
+            return RenderingLinkbase;
         }
     }
 }

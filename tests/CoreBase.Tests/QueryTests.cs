@@ -45,7 +45,9 @@ namespace CoreBase.Tests
 
             ReferenceNode reference = txm.GetReferenceDetailByHref(Sample.Href("Cash")).Single();
             Assert.Equal(new[] { "IAS", "7", "6" }, new[] { reference.Name, reference.Number, reference.Paragraph });
-            Assert.Empty(txm.GetReferenceDetailByHref(Sample.Href("Assets")));
+            // The second reference link reuses the first one's labels for another concept.
+            Assert.Equal("1", txm.GetReferenceDetailByHref(Sample.Href("Assets")).Single().Number);
+            Assert.Empty(txm.GetReferenceDetailByHref(Sample.Href("Receivables")));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -62,10 +63,12 @@ namespace CoreBase.Tests
 
             PresentationLink second = new PresentationLink() { Role = Role, Title = "Written" };
             second.PresArcs.Add(Arc<PresentationArc>("Assets", "Allowance", 1));
-            string text2 = PresentationClasses.WritePresentationLinkbase(ref roleTypes, new List<PresentationLink>() { second }, "ext.xsd");
+            PresentationLink other = new PresentationLink() { Role = Role, Title = "Other" };
+            string text2 = PresentationClasses.WritePresentationLinkbase(ref roleTypes, new List<PresentationLink>() { second, other }, "ext.xsd");
             PresentationLinkbase read2 = new PresentationClasses().ReadPresentationLinkbase(Save(text2, "pre2.xml"));
-            Assert.Equal(Sample.Href("Allowance"), read2.PresentationLinks.Single().PresArcs.Single().Children.Single().ToHref);
-            Assert.Equal(2, roleTypes.Single().UsedOn.Count);
+            Assert.Equal(Sample.Href("Allowance"), read2.PresentationLinks[0].PresArcs.Single().Children.Single().ToHref);
+            Assert.Equal("ext.xsd#Written", read2.Roles.Single().Href);
+            Assert.Equal("link:presentationLink", roleTypes.Single().UsedOn.Single());
         }
 
         [Fact]
@@ -76,7 +79,8 @@ namespace CoreBase.Tests
             link.CalcArcs.Add(Arc<CalculationArc>("Assets", "Cash", 1));
             link.CalcArcs[0].Weight = -1;
             link.CalcArcs[1].Weight = 1;
-            List<RoleType> roleTypes = new List<RoleType>();
+            List<RoleType> roleTypes = new List<RoleType>() { new RoleType() { RoleUri = Role, Id = "WrittenRole" } };
+            roleTypes[0].UsedOn.Add("link:calculationLink");
 
             string text = CalculationClasses.WriteCalculationLinkbase(ref roleTypes, new List<CalculationLink>() { link }, "ext.xsd");
 
@@ -84,6 +88,55 @@ namespace CoreBase.Tests
             Assert.Equal(new[] { Sample.Href("Cash"), Sample.Href("Allowance") }, root.Children.Select(a => a.ToHref));
             Assert.Equal(new double[] { 1, -1 }, root.Children.Select(a => a.Weight));
             Assert.Equal(new double[] { 1, 2 }, root.Children.Select(a => a.Order));
+            Assert.Equal("ext.xsd#WrittenRole", new CalculationClasses().ReadCalculationLinkbase(Save(text, "cal.xml")).Roles.Single().Href);
+            Assert.Equal("link:calculationLink", roleTypes.Single().UsedOn.Single());
+        }
+
+        [Fact]
+        public void FractionalNumbersReadBackUnderADecimalCommaCulture()
+        {
+            PresentationLink presentation = new PresentationLink() { Role = Role, Title = "Written" };
+            presentation.PresArcs.Add(Arc<PresentationArc>("Assets", "Cash", 1.5));
+            CalculationLink calculation = new CalculationLink() { Role = Role, Title = "Written" };
+            calculation.CalcArcs.Add(Arc<CalculationArc>("Assets", "Allowance", 2.5));
+            calculation.CalcArcs[0].Weight = -0.5;
+            List<RoleType> roleTypes = new List<RoleType>();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string pre = Save(PresentationClasses.WritePresentationLinkbase(ref roleTypes, new List<PresentationLink>() { presentation }, "ext.xsd"), "pre.xml");
+                string cal = Save(CalculationClasses.WriteCalculationLinkbase(ref roleTypes, new List<CalculationLink>() { calculation }, "ext.xsd"), "cal.xml");
+
+                Assert.Equal(1.5, new PresentationClasses().ReadPresentationLinkbase(pre).PresentationLinks.Single().PresArcs.Single().Children.Single().Order);
+                CalculationArc arc = new CalculationClasses().ReadCalculationLinkbase(cal).CalculationLinks.Single().CalcArcs.Single().Children.Single();
+                Assert.Equal(new[] { 2.5, -0.5 }, new[] { arc.Order, arc.Weight });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void AnArcBackToAnAncestorIsReadAsALeaf()
+        {
+            PresentationLink presentation = new PresentationLink() { Role = Role, Title = "Written" };
+            DefinitionLink definition = new DefinitionLink() { Role = Role, Title = "Written" };
+            foreach (string[] pair in new[] { new[] { "BalanceSheetAbstract", "Cash" }, new[] { "Cash", "Receivables" }, new[] { "Receivables", "Cash" } })
+            {
+                presentation.PresArcs.Add(Arc<PresentationArc>(pair[0], pair[1], 1));
+                definition.DefArcs.Add(Arc<DefinitionArc>(pair[0], pair[1], 1));
+            }
+            List<RoleType> roleTypes = new List<RoleType>();
+            string pre = Save(PresentationClasses.WritePresentationLinkbase(ref roleTypes, new List<PresentationLink>() { presentation }, "ext.xsd"), "pre.xml");
+            string def = Save(DefinitionClasses.WriteDefinitionLinkbase(ref roleTypes, new List<DefinitionLink>() { definition }, "ext.xsd"), "def.xml");
+
+            PresentationArc cash = new PresentationClasses().ReadPresentationLinkbase(pre).PresentationLinks.Single().PresArcs.Single().Children.Single();
+            Assert.Empty(cash.Children.Single().Children.Single().Children);
+            DefinitionArc defCash = new DefinitionClasses().ReadDefinitionLinkbase(def).DefinitionLinks.Single().DefArcs.Single().Children.Single();
+            Assert.Equal(Sample.Href("Cash"), defCash.Children.Single().Children.Single().ToHref);
+            Assert.Empty(defCash.Children.Single().Children.Single().Children);
         }
 
         [Fact]
@@ -113,6 +166,10 @@ namespace CoreBase.Tests
             Assert.Equal(Sample.Href("SegmentDomain"), domain.ToHref);
             Assert.False(domain.Usable);
             Assert.True(domain.Children.Single().Usable);
+
+            DefinitionArc notAll = new DefinitionClasses().ReadDefinitionLinkbase(Save(text.Replace(ArcRoleType.Hyc_All, ArcRoleType.Hyc_NotAll), "def2.xml"))
+                .DefinitionLinks.Single().DefArcs.Single().Children.Single();
+            Assert.Equal(new object[] { ArcRoleType.Hyc_NotAll, "scenario" }, new object[] { notAll.ArcRole, notAll.ContextElement });
         }
 
         [Fact]
