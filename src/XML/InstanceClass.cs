@@ -330,10 +330,7 @@ namespace iFileCoreBase.XML
                         }
                     }
 
-                    // The list is recreated for each footnoteLink, so the result holds only the
-                    // footnotes built from the last link read.
-                    lstInsFns = new List<InstanceFootNote>();
-
+                    // Footnotes of every footnoteLink are gathered in the one list.
                     // One InstanceFootNote is made per locator and outgoing arc pair. Its Id is
                     // the fact id, its labels are the locator's and the arc's "to", and the text
                     // comes from the first footnote whose label matches the arc's "to". If no
@@ -367,8 +364,8 @@ namespace iFileCoreBase.XML
                 {
                     insEl = new InstanceElement();
                     prefixNs = rdr.Name.Split(':');
-                    insEl.ElementNs = rdr.LookupNamespace(prefixNs[0]);
-                    insEl.Element = prefixNs[1];
+                    insEl.ElementNs = rdr.LookupNamespace(prefixNs.Length > 1 ? prefixNs[0] : "");
+                    insEl.Element = prefixNs[prefixNs.Length - 1];
                     insEl.contextRef = rdr.GetAttribute("contextRef");
                     if (rdr.GetAttribute("unitRef") != null)
                         insEl.unitRef = rdr.GetAttribute("unitRef");
@@ -388,11 +385,11 @@ namespace iFileCoreBase.XML
 
                 // Elements with no attributes are skipped whole, so tuple wrappers and their
                 // nested facts are never read by this streaming pass. They are collected later by
-                // the LINQ to XML pass. After Skip the reader is already on the next node, so the
-                // schemaRef check below tests that node.
+                // the LINQ to XML pass. Closing the subtree leaves the reader on the element's end
+                // tag, so the loop's Read moves on to the node that follows it.
                 if (!rdr.HasAttributes && rdr.NodeType == XmlNodeType.Element)
                 {
-                    rdr.Skip();
+                    rdr.ReadSubtree().Close();
                 }
 
                 if (rdr.LocalName == "schemaRef" && rdr.NamespaceURI == LINKNS)

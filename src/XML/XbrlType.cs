@@ -50,7 +50,8 @@ namespace iFileCoreBase.XML
             if (type.Contains(":"))
             {
                 //remove prefix if any
-                type = type.Split(':')[2];
+                string[] parts = type.Split(':');
+                type = parts[parts.Length - 1];
             }
 
             // The first custom type with a matching local name wins, so two types sharing a local
@@ -249,9 +250,9 @@ namespace iFileCoreBase.XML
 
             if (SiRest.Pattern != null)
             {
-                // Regex.Match finds the pattern anywhere in the value, so without anchors a value
-                // passes if any substring matches, e.g. pattern "[0-9]{3}" accepts "ab1234".
-                Match match = Regex.Match(datavalue, SiRest.Pattern);
+                // As in a schema, the pattern has to match the whole value, e.g. pattern
+                // "[0-9]{3}" refuses "ab1234".
+                Match match = Regex.Match(datavalue, "^(?:" + SiRest.Pattern + ")$");
                 if (!match.Success)
                 {
                     stringError = " Data-Value must be of pattern " + SiRest.Pattern;
@@ -314,7 +315,7 @@ namespace iFileCoreBase.XML
 
             if (SiRest.Pattern != null)
             {
-                Match match = Regex.Match(datavalue, SiRest.Pattern);
+                Match match = Regex.Match(datavalue, "^(?:" + SiRest.Pattern + ")$");
                 if (!match.Success)
                 {
                     isvalid = false;

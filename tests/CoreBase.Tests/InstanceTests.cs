@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using iFileCoreBase.Manage;
@@ -52,6 +53,27 @@ namespace CoreBase.Tests
             Assert.False(director.Equals(again));
             again.ChildElements.RemoveAt(1);
             Assert.False(director.Equals(again));
+        }
+
+        [Fact]
+        public void ReadInstanceKeepsFactsAfterATupleAndEveryFootnoteLink()
+        {
+            string path = Sample.TempFolder() + "instance.xml";
+            // An unprefixed fact follows the tuple with no white space between them, and has a
+            // footnote link of its own.
+            File.WriteAllText(path, File.ReadAllText(Sample.Instance)
+                .Replace("</smp:Director>", "</smp:Director><Rating xmlns=\"" + Sample.Ns + "\" contextRef=\"I2024\" id=\"f2\">B</Rating>")
+                .Replace("</xbrli:xbrl>", "<link:footnoteLink xlink:type=\"extended\" xlink:role=\"http://www.xbrl.org/2003/role/link\">"
+                    + "<link:loc xlink:type=\"locator\" xlink:href=\"#f2\" xlink:label=\"fact_f2\"/>"
+                    + "<link:footnote xlink:type=\"resource\" xlink:label=\"fn2\" xlink:role=\"http://www.xbrl.org/2003/role/footnote\" xml:lang=\"en\">Rated by us</link:footnote>"
+                    + "<link:footnoteArc xlink:type=\"arc\" xlink:arcrole=\"http://www.xbrl.org/2003/arcrole/fact-footnote\" xlink:from=\"fact_f2\" xlink:to=\"fn2\"/>"
+                    + "</link:footnoteLink></xbrli:xbrl>"));
+
+            InstanceData data = new InstanceClass().ReadInstance(path);
+
+            InstanceElement rating = data.insEls.Last();
+            Assert.Equal(new[] { Sample.Ns, "Rating", "B" }, new[] { rating.ElementNs, rating.Element, rating.value });
+            Assert.Equal(new[] { "Includes deposits", "Rated by us" }, data.insFns.Select(f => f.FootnoteText));
         }
 
         [Fact]

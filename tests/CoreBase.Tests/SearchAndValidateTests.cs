@@ -43,10 +43,12 @@ namespace CoreBase.Tests
             Assert.False(XbrlType.ValidateData("codeType", TypesNs, "ABC", ref error));
             Assert.Equal(" Data-Value must be of length 2", error);
             Assert.False(XbrlType.ValidateData("codeType", TypesNs, "A1", ref error));
-            Assert.Equal(" Data-Value must be of pattern ^[A-Z]+$", error);
+            Assert.Equal(" Data-Value must be of pattern [A-Z]+", error);
+            Assert.False(XbrlType.ValidateData("codeType", TypesNs, "1A"));
             Assert.True(XbrlType.ValidateData("codeType", TypesNs, "AB"));
             Assert.True(XbrlType.ValidateData("ratingItemType", TypesNs, "B"));
             Assert.Equal(XbrlType.TokenType, XbrlType.GetKnownBaseType(TypesNs + ":ratingItemType"));
+            Assert.Equal(2, XbrlType.GetSimpleRestrictionFromComplexType("typ:codeType").Length);
         }
 
         [Fact]
