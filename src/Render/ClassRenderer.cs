@@ -368,8 +368,7 @@ namespace iFileCoreBase.Render
                 // empty list throws here.
                 string xsdfilename = Path.GetFileName(xsdArraylist[0]);
                 string inputXsdFilepath = RenderingFunctions.GetXsdFilePathFromFileName(xsdfilename, upTexExtract);
-                // If loading fails, the error is only written to the console and taxonomyHelper
-                // stays null. GetPresentationTree further down would then throw.
+                // If loading fails, the error is written to the console and thrown on to the caller.
                 try
                 {
                     taxonomyHelper = new TaxonomyHelper(baseTexonomyPath, inputXsdFilepath);
@@ -377,7 +376,7 @@ namespace iFileCoreBase.Render
                 catch (Exception dx)
                 {
                     Console.WriteLine(dx.Message);
-
+                    throw;
                 }
 
                 #region update explicit member href

@@ -66,8 +66,7 @@ namespace iFileCoreBase.Render
 		
 		/// <summary>
 		/// Returns the first file, searched depth first, whose top-level node has the local name
-		/// "xbrl", or "" if none is found. Any file in a folder that fails to load as XML ends the
-		/// whole search with "", even if a later file would match.
+		/// "xbrl", or "" if none is found. A file that fails to load as XML is passed over.
 		/// </summary>
 		public static string FinInstanceFilePath(string zipfilesFolderpath)
 		{
@@ -88,7 +87,7 @@ namespace iFileCoreBase.Render
 			    }
 			    catch
 			    {
-			    	return "";
+			    	continue;
 			    }
 			    
 			    foreach(XmlNode child in xdoc.ChildNodes)
@@ -100,12 +99,11 @@ namespace iFileCoreBase.Render
 			    	}
 			    }
 			}
-			// Only the first subfolder is searched, because the loop returns on its first pass
-			// whether or not a path was found.
+			// Subfolders are searched in turn until one holds the instance.
 			foreach(DirectoryInfo Dinfo in di.GetDirectories())
 			{
 				filepath = FinInstanceFilePath(Dinfo.FullName);
-				return filepath;
+				if (filepath != "") return filepath;
 			}
 			return filepath;
 		}
@@ -114,8 +112,7 @@ namespace iFileCoreBase.Render
 		/// <summary>
 		/// Case-insensitive, trimmed match on the file name only, searching subfolders after the
 		/// current folder. The result is held in the static Filepath, so the value found in a
-		/// nested call reaches the caller through that field. A call that finds nothing returns the
-		/// result of an earlier call.
+		/// nested call reaches the caller through that field. A call that finds nothing returns "".
 		/// </summary>
 		public static string GetXsdFilePathFromFileName(string XsdFileName, string zipfilepath)
 		{
@@ -130,12 +127,14 @@ namespace iFileCoreBase.Render
 				}
 			}
 			
+			string found = "";
 			foreach (var Dinfo in di.GetDirectories())
 			{
-				GetXsdFilePathFromFileName(XsdFileName, Dinfo.FullName);
+				if (GetXsdFilePathFromFileName(XsdFileName, Dinfo.FullName) != "")
+					found = Filepath;
 			}
 			
-			return Filepath;
+			return found;
 		}
 		
 		/// <summary>

@@ -59,7 +59,8 @@ namespace iFileCoreBase.Render
             };
 
             // Each call creates a new worker and replaces _bgw, so a second call before the first
-            // ends leaves the first worker running unreferenced.
+            // ends leaves the first worker running unreferenced. Each worker reports its own
+            // progress.
             _bgw = new BackgroundWorker();
             _bgw.DoWork += new DoWorkEventHandler(_bgw_DoWork);
             // Progress reporting must be enabled before RunWorkerAsync, because the worker is
@@ -79,10 +80,10 @@ namespace iFileCoreBase.Render
             DoTaxonomyWorkArgs args = e.Argument as DoTaxonomyWorkArgs;
             // The worker is passed in so the loader can report progress. This runs on a
             // thread-pool thread, so it must not touch Windows Forms controls.
-            TaxonomyLoading ld = new TaxonomyLoading(args.downloadTaxonomyFolder, args.prx, _bgw);
+            TaxonomyLoading ld = new TaxonomyLoading(args.downloadTaxonomyFolder, args.prx, (BackgroundWorker)sender);
             ld.LoadEntireTaxonomy(args.entryPath, args.LoadAllLinkbases, true);
-            // The result is a fixed 0. An exception thrown by the load surfaces only through
-            // RunWorkerCompletedEventArgs.Error, which the completed handler does not inspect.
+            // The result is a fixed 0. An exception thrown by the load surfaces through
+            // RunWorkerCompletedEventArgs.Error, which the completed handler logs.
             e.Result = 0;
         }
         void _bgw_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -96,6 +97,11 @@ namespace iFileCoreBase.Render
         void _bgw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             dt2 = DateTime.Now;
+            if (e.Error != null)
+            {
+                Debug.Print("Taxonomy load failed: " + e.Error.Message);
+                return;
+            }
 
             // The elapsed seconds are rounded to a whole number, so 2.6 s logs as 3.
             Debug.Print("Taxonomy loaded in " + Math.Round(TimeSpan.FromTicks(dt2.Ticks - dt1.Ticks).TotalSeconds) +

@@ -16,8 +16,12 @@ namespace CoreBase.Tests
         public void RenderingAFilingStoresItsSectionsUnitsAndTuples()
         {
             string work = Sample.TempFolder();
-            Sample.CopyTo(work + "filing");
-            ZipFile.CreateFromDirectory(work + "filing", work + "filing.zip");
+            // The filing sits in one of several folders, beside a file that is not XML.
+            Sample.CopyTo(work + "zip/filing");
+            foreach (string folder in new[] { "a", "b", "c", "d", "e" })
+                Directory.CreateDirectory(work + "zip/" + folder);
+            File.WriteAllText(work + "zip/readme.txt", "Sample filing");
+            ZipFile.CreateFromDirectory(work + "zip", work + "filing.zip");
             foreach (string folder in new[] { "base", "uploads", "objects" })
                 Directory.CreateDirectory(work + folder);
             Settings.BaseTexonomyPath = work + "base/";
@@ -48,6 +52,14 @@ namespace CoreBase.Tests
 
             Assert.Equal(new[] { "Unit|Color", "EUR|#000000", "SHARES|#0000FF", "PURE|#800080" },
                 result.DtUnit.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+
+            // A later filing whose schema is not in its zip is not rendered with the earlier one's.
+            File.WriteAllText(work + "zip/filing/sample-instance.xml", File.ReadAllText(work + "zip/filing/sample-instance.xml").Replace("\"sample.xsd\"", "\"other.xsd\""));
+            ZipFile.CreateFromDirectory(work + "zip", work + "other.zip");
+            Settings.UploadedTexonomyPath = work + "second/";
+            using (FileStream fs = File.OpenRead(new FinalObjectCreation().CreatFinalObject_GetPath(work + "other.zip")))
+                result = (EntireObject)new BinaryFormatter().Deserialize(fs);
+            Assert.DoesNotContain(result.Pobj, p => p != null && p.Title == "Balance Sheet");
         }
     }
 }
