@@ -1434,6 +1434,9 @@ namespace iFileCoreBase.Manage
              return null;
          }
 
+         /// <summary>
+         /// Every top-level arc of the matching link is searched for the hypercube.
+         /// </summary>
          public Dictionary<string, List<string>> GetDimensionDomainList(string hycHref, string extLink)
          {
              foreach (PresentationLinkbase rLBase in _DTS.PresentationLinkbases)
