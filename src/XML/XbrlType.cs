@@ -50,8 +50,7 @@ namespace iFileCoreBase.XML
             if (type.Contains(":"))
             {
                 //remove prefix if any
-                string[] parts = type.Split(':');
-                type = parts[parts.Length - 1];
+                type = GetShortFromXbrlDataType(type);
             }
 
             // The first custom type with a matching local name wins, so two types sharing a local
