@@ -324,8 +324,7 @@ namespace iFileCoreBase.Manage
                             }
                             if (title == null)
                             {
-                                String title2 = pln.Role;
-                                tmp.Title = title2.Substring(title2.LastIndexOf('/') + 1);
+                                tmp.Title = pln.Role.Substring(pln.Role.LastIndexOf('/') + 1);
                             }
                             else
                                 tmp.Title = title;
@@ -367,8 +366,7 @@ namespace iFileCoreBase.Manage
                             }
                             if (title == null)
                             {
-                                String title2 = pln.Role;
-                                tmp.Title = title2.Substring(title2.LastIndexOf('/') + 1);
+                                tmp.Title = pln.Role.Substring(pln.Role.LastIndexOf('/') + 1);
                             }
                             else
                                 tmp.Title = title;
@@ -410,8 +408,7 @@ namespace iFileCoreBase.Manage
                             }
                             if (title == null)
                             {
-                                String title2 = pln.Role;
-                                tmp.Title = title2.Substring(title2.LastIndexOf('/') + 1);
+                                tmp.Title = pln.Role.Substring(pln.Role.LastIndexOf('/') + 1);
                             }
                               
                             else
@@ -637,10 +634,8 @@ namespace iFileCoreBase.Manage
         public Dictionary<string, string> GetAllPrefixNamespaces()
         {
             Dictionary<string, string> retLst = new Dictionary<string, string>();
-            XsdSchema xSch;
-            foreach(XsdSchema xSchem in _DTS.XsdSchemas)
+            foreach(XsdSchema xSch in _DTS.XsdSchemas)
             {
-                xSch = xSchem;
                 if ( xSch.Elements.Count>0)
                 {
                     if (retLst.ContainsKey(xSch.Prefix))
@@ -649,9 +644,8 @@ namespace iFileCoreBase.Manage
                         retLst.Add(xSch.Prefix, xSch.TargetNamespace);
                 }
             }
-            foreach (XsdSchema xSchem in _DTS.XsdSchemas)
+            foreach (XsdSchema xSch in _DTS.XsdSchemas)
             {
-                xSch = xSchem;
                 if (xSch.Elements.Count > 0) continue;
                 if(retLst.ContainsKey(xSch.Prefix))
                 {
@@ -1227,14 +1221,12 @@ namespace iFileCoreBase.Manage
          /// </summary>
          public String GetNamespaceNameForHref(string href, ref string ns, ref string name)
          {
-             string l_href=href;
-             String[] spl = l_href.Split('#');
+             String[] spl = href.Split('#');
              String fName = spl[0];
              String elId = spl[1];
              if (fName == "")
              {
                  String fullHref = GetHrefById(elId);
-                 spl = null;
                  spl = fullHref.Split('#');
                  fName = spl[0];
                  elId = spl[1];
@@ -1708,10 +1700,8 @@ namespace iFileCoreBase.Manage
                      {
 
                          String dimHref = "";
-                         foreach (DefinitionArc defAc in defNotAll.Children)
+                         foreach (DefinitionArc dInAc in defNotAll.Children)
                          {
-
-                             DefinitionArc dInAc = (DefinitionArc)defAc;
 
                              XsdElement dDet = GetElementDetailByHref(dInAc.ToHref);
                              if (dDet.SubstitutionGroup == "http://xbrl.org/2005/xbrldt:hypercubeItem")
@@ -1746,8 +1736,6 @@ namespace iFileCoreBase.Manage
                              // appears as many times as that parent has children.
                              foreach (DefinitionArc defAc in defNotAll.Children)
                              {
-                                 DefinitionArc dInAc = (DefinitionArc)defAc;
-
                                  int j = 0;
                                  for (int i = 0; i < retDict.Keys.Count; i++)
                                  {
@@ -1784,17 +1772,15 @@ namespace iFileCoreBase.Manage
          /// </summary>
          private void GetAllHypercubeNotAllDefArcs(DefinitionArc dfAc, ref List<DefinitionArc> dfAcNotAll)
          {
-             foreach (DefinitionArc defAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)defAc;
                  if ((dInAc.ArcRole == "http://xbrl.org/int/dim/arcrole/notAll"))
                  {
                      dfAcNotAll.Add(dfAc);
                  }
              }
-             foreach (DefinitionArc defAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)defAc;
                  GetAllHypercubeNotAllDefArcs(dInAc, ref dfAcNotAll);
              }
          }
@@ -1845,17 +1831,15 @@ namespace iFileCoreBase.Manage
 
          private DefinitionArc GetDefinitionArcForHypercubeRec(DefinitionArc dfAc, string hycHref)
          {
-             foreach (DefinitionArc dAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)dAc;
                  if (dInAc.ToHref == hycHref)
                  {
                      return dInAc;
                  }
              }
-             foreach (DefinitionArc dAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)dAc;
                  DefinitionArc chldDfn = GetDefinitionArcForHypercubeRec(dInAc, hycHref);
                  if (chldDfn != null)
                      return chldDfn;
@@ -1895,17 +1879,15 @@ namespace iFileCoreBase.Manage
 
          private DefinitionArc GetDefinitionArcForHypercubeParentRec(DefinitionArc dfAc, string hycHref)
          {
-             foreach (DefinitionArc dAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)dAc;
                  if (dInAc.ToHref == hycHref)
                  {
                      return dfAc;
                  }
              }
-             foreach (DefinitionArc dAc in dfAc.Children)
+             foreach (DefinitionArc dInAc in dfAc.Children)
              {
-                 DefinitionArc dInAc = (DefinitionArc)dAc;
                  DefinitionArc chldDfn = GetDefinitionArcForHypercubeParentRec(dInAc, hycHref);
                  if (chldDfn != null)
                      return chldDfn;

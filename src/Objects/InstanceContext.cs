@@ -110,10 +110,9 @@ namespace iFileCoreBase.Objects
             // below.
             foreach (InstanceContext instCtx in insCtxs)
             {
-                InstanceContext temp = instCtx;
-                if (this.Equals(temp))
+                if (this.Equals(instCtx))
                 {
-                    this.Id = temp.Id;
+                    this.Id = instCtx.Id;
                     toAdd = false;
                     return;
                 }
@@ -191,10 +190,9 @@ namespace iFileCoreBase.Objects
         {
             foreach (InstanceContext instCtx in insCtxs)
             {
-                InstanceContext temp = instCtx;
-                if (this.Equals(temp))
+                if (this.Equals(instCtx))
                 {
-                    this.Id = temp.Id;
+                    this.Id = instCtx.Id;
                     toAdd = false;
                     return;
                 }
@@ -509,12 +507,9 @@ namespace iFileCoreBase.Objects
         /// <summary>
         /// Applies the same member matching as Equals, without the entity and date checks.
         /// </summary>
-        public static bool DoExplicitMembersMatch(List<ExplicitMember> thisExplMemsP, List<ExplicitMember> othExplMemsP)
+        public static bool DoExplicitMembersMatch(List<ExplicitMember> thisExplMems, List<ExplicitMember> othExplMems)
         {
             bool returnResult = false;
-
-            List<ExplicitMember> thisExplMems = thisExplMemsP;
-            List<ExplicitMember> othExplMems = othExplMemsP;
 
             if (thisExplMems.Count == othExplMems.Count)
             {

@@ -214,8 +214,7 @@ namespace iFileCoreBase.Objects
                 }
                 else if (x.SubstitutionGroup == "http://www.xbrl.org/2003/instance:item")
                 {
-                    var s=tpIns.ChildElements[i].GetXml();
-                    sb.Append(s);
+                    sb.Append(tpIns.ChildElements[i].GetXml());
                 }
                 
 

@@ -345,8 +345,6 @@ namespace iFileCoreBase.Render
             EntireObject entobj = new EntireObject();
 
             string baseTexonomyPath = Settings.BaseTexonomyPath;
-            string uploadedTexonomyPath = Settings.UploadedTexonomyPath;
-            string unzippedFilesPath = Settings.UploadedTexonomyPath;
             string spath = Settings.UploadedTexonomyPath;
             // The timestamp gives each run its own extraction folder. Lowercase "mm" is minutes,
             // so this is not a calendar month.
@@ -405,8 +403,7 @@ namespace iFileCoreBase.Render
                 int incrementID = 1;
                 foreach (TupleInstance tupleInstance in insData.TplTnst)
                 {
-                    TupleInstance tempTupleInstance = tupleInstance;
-                    txMagnager.SetIdAndHrefForTupleInstance(tempTupleInstance, incrementID, "");
+                    txMagnager.SetIdAndHrefForTupleInstance(tupleInstance, incrementID, "");
                     incrementID++;
                 }
                 #endregion
@@ -433,10 +430,9 @@ namespace iFileCoreBase.Render
                         // href. No match gives an empty list.
                         foreach (TupleInstance tupleInstance in insData.TplTnst)
                         {
-                            TupleInstance tempTupleInstance = tupleInstance;
-                            if (tupleChildData.Href == tempTupleInstance.ElementHref)
+                            if (tupleChildData.Href == tupleInstance.ElementHref)
                             {
-                                tupleInstanceList.Add(tempTupleInstance);
+                                tupleInstanceList.Add(tupleInstance);
                             }
                         }
                         //resolve for all the tuple children if any

@@ -90,9 +90,8 @@ namespace iFileCoreBase.XML
                     for (int i = 0; i < calArcs.Count; i++)
                     {
                         Boolean found1 = false, found2 = false;
-                        foreach (Locator locator in locs)
+                        foreach (Locator loc in locs)
                         {
-                            Locator loc = (Locator)locator;
                             if (calArcs[i].FromLabel == loc.Label)
                             {
                                 calArcs[i].FromHref = loc.Href;
@@ -224,9 +223,8 @@ namespace iFileCoreBase.XML
                 if (!RoleList.Exists(r => r.RoleUri == roleRef.RoleUri)) RoleList.Add(roleRef);
 
                 bool found = true;
-                foreach (RoleType rt in roleTyps)
+                foreach (RoleType rtype in roleTyps)
                 {
-                    RoleType rtype = (RoleType)rt;
                     if (rtype.RoleUri == roleRef.RoleUri)
                     {
                         // An existing role type keeps its id and gets the usage once.
@@ -306,9 +304,8 @@ namespace iFileCoreBase.XML
                CalculationArc calArc = list[i];
                Locator loc1 = new Locator() { Href = calArc.FromHref, Label = calArc.FromLabel };
                bool found1 = true;
-               foreach (Locator locator in Locs)
+               foreach (Locator loc in Locs)
                {
-                   Locator loc = (Locator)locator;
                    if (loc.Label == loc1.Label)
                    {
                        found1 = false;
@@ -320,9 +317,8 @@ namespace iFileCoreBase.XML
 
                Locator loc2 = new Locator() { Href = calArc.ToHref, Label = calArc.ToLabel };
                bool found2 = true;
-               foreach (Locator locator in Locs)
+               foreach (Locator loc in Locs)
                {
-                   Locator loc = (Locator)locator;
                    if (loc.Label == loc2.Label)
                    {
                        found2 = false;

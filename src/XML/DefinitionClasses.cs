@@ -118,9 +118,8 @@ namespace iFileCoreBase.XML
 						// A locator whose label equals FromLabel fills only the from side in that
 						// pass, because of the else-if. If FromLabel equals ToLabel, ToHref stays
 						// unset and gotTo never turns true.
-						foreach (Locator locObj in locs)
+						foreach (Locator lc in locs)
 						{
-							Locator lc = locObj;
 							if (lc.Label == arcs[i].FromLabel)
 							{
 								arcs[i].FromHref = lc.Href;
@@ -265,9 +264,8 @@ namespace iFileCoreBase.XML
 				bool appendNewConcept = true;
 				// Matching is by role URI only, and the first match wins. UsedOn gets
 				// "link:definitionLink" once, even for a role shared by two links.
-				foreach (RoleType rT in roleTyps)
+				foreach (RoleType rTt in roleTyps)
 				{
-					RoleType rTt = rT;
 					//note, we are taking the first ole finding... we should really be taking the best matching... later
 					if (rTt.RoleUri == xref.RoleUri)
 					{
@@ -363,9 +361,8 @@ namespace iFileCoreBase.XML
 				Locator FromLocator = new Locator() { Href = xArc.FromHref, Label = xArc.FromLabel };
 
 				bool appendx = true;
-				foreach (Locator locat in retLocs)
+				foreach (Locator Lct in retLocs)
 				{
-					Locator Lct = locat;
 					// Locators are deduplicated by label. If one label is used with two different
 					// hrefs, the first href seen is kept.
 					if (Lct.Label == FromLocator.Label)
@@ -378,9 +375,8 @@ namespace iFileCoreBase.XML
 
 				Locator ToLocator = new Locator() { Href = xArc.ToHref, Label = xArc.ToLabel };
 				bool appendx2 = true;
-				foreach (Locator locat in retLocs)
+				foreach (Locator Lct in retLocs)
 				{
-					Locator Lct = locat;
 					if (Lct.Label == ToLocator.Label)
 					{
 						appendx2 = false;
