@@ -25,7 +25,7 @@ namespace iFileCoreBase.Manage
         private readonly object thisLock2 = new object();
         private int items = 0;
         private List<string> hycErrors = new List<string>();
-        private TaxonomyManaging txm1 = new TaxonomyManaging();
+        private TaxonomyManaging txm = new TaxonomyManaging();
 
         private readonly object lockSchemaAdd = new object();
         private readonly object lockPresAdd = new object();
@@ -479,27 +479,27 @@ namespace iFileCoreBase.Manage
         }        
         /// <summary>
         /// Every calculation arc with children is expected to appear in the presentation arcs with
-        /// a preferred label ending in a total or net label. The flag is true when such a label is
-        /// found, despite its name, and an error line is recorded when it is not found.
+        /// a preferred label ending in a total or net label. An error line is recorded when no such
+        /// label is found.
         /// </summary>
         private void CheckCalculationRecursive(CalculationArc carc, List<PresentationArc> fltPrsArcs, string linkname)
         {
             if (carc.Children != null && carc.Children.Count > 0)
             {
-                bool TotallabelMissing = false;
+                bool TotallabelFound = false;
                 foreach (PresentationArc prItem in fltPrsArcs)
                 {
                     if (prItem.ToHref == carc.ToHref)
                     {
                         if (prItem.PreferredLabel.ToLower().EndsWith("netlabel") || prItem.PreferredLabel.ToLower().EndsWith("negatednetlabel") || prItem.PreferredLabel.ToLower().EndsWith("totallabel") || prItem.PreferredLabel.ToLower().EndsWith("negatedtotallabel"))
                         {
-                            TotallabelMissing = true;
+                            TotallabelFound = true;
                             break;
                         }
                     }
                 }
 
-                if (!TotallabelMissing)
+                if (!TotallabelFound)
                 {
                     hycErrors.Add("CALCULATION ERROR>> TOTAL LABEL NOT FOUND, SHEET: " + linkname + " ELEMENT :" + carc.ToHref);
                 }
@@ -519,7 +519,7 @@ namespace iFileCoreBase.Manage
         private void CheckHypercube(PresentationArc prac, PresentationArc parentPrac)
         {
 
-            XsdElement xsdEle = txm1.GetElementDetailByHref(prac.ToHref);
+            XsdElement xsdEle = txm.GetElementDetailByHref(prac.ToHref);
             if (xsdEle.SubstitutionGroup == "http://xbrl.org/2005/xbrldt:hypercubeItem")
             {
                 if (prac.Order != 1) { hycErrors.Add(prac.ToHref + " has order " + prac.Order + " in presentation linkbase"); }
@@ -541,7 +541,7 @@ namespace iFileCoreBase.Manage
         }        
         private void CheckHypercubePresenceInParentChildrens(PresentationArc chPrac)
         {
-            XsdElement xsdEle = txm1.GetElementDetailByHref(chPrac.ToHref);
+            XsdElement xsdEle = txm.GetElementDetailByHref(chPrac.ToHref);
             if (xsdEle.SubstitutionGroup == "http://xbrl.org/2005/xbrldt:hypercubeItem")
             {
                 hycErrors.Add(chPrac.ToHref + " is present inside a hypercube-parent-childrens in presentation linkbase");

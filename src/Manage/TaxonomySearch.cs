@@ -75,7 +75,7 @@ namespace iFileCoreBase.Manage
        
         /// <summary>
         /// Entry point for a search. It runs in a fixed order: label matching, then presentation,
-        /// then calculation (line 415), and calculation in turn calls definition. Calling
+        /// then calculation, and calculation in turn calls definition. Calling
         /// SearchCalculation on its own therefore skips the presentation step.
         /// </summary>
         public void SearchPresentation(string Srch)
@@ -169,7 +169,7 @@ namespace iFileCoreBase.Manage
                             {
                                 foreach (CalculationArc a in x.Children)
                                 {
-                                    funcrecurse2(a);
+                                    FindCalcLeafRec(a);
                                 }                             
                             }
                             if (Roleval)
@@ -194,21 +194,21 @@ namespace iFileCoreBase.Manage
         /// Only leaf arcs, those with no children, are compared against href. Inner arcs are passed
         /// through to their children.
         /// </summary>
-        private void funcrecurse2(CalculationArc retvalue)
+        private void FindCalcLeafRec(CalculationArc carc)
         {
-            if (retvalue.Children.Count > 0)
+            if (carc.Children.Count > 0)
             {
-                for (int ChIndex = 0; ChIndex < retvalue.Children.Count; ChIndex++)
+                for (int ChIndex = 0; ChIndex < carc.Children.Count; ChIndex++)
                 {
 
-                    funcrecurse2(retvalue.Children[ChIndex]);
+                    FindCalcLeafRec(carc.Children[ChIndex]);
                 }
             }
             else
             {
-                if (retvalue.ToHref == href)
+                if (carc.ToHref == href)
                 {
-                    temp.Add(retvalue.ToHref.ToString());
+                    temp.Add(carc.ToHref.ToString());
                     Roleval = true;
                 }
                 else
@@ -249,7 +249,7 @@ namespace iFileCoreBase.Manage
 
                                 foreach (DefinitionArc a in x.Children)
                                 {
-                                    funcrecurse3(a);
+                                    FindDefLeafRec(a);
 
                                 }
                             }
@@ -274,25 +274,25 @@ namespace iFileCoreBase.Manage
             }
         }
         /// <summary>
-        /// Same as funcrecurse2 for definition arcs: only leaves are compared, and a leaf match
+        /// Same as FindCalcLeafRec for definition arcs: only leaves are compared, and a leaf match
         /// sets Roleval.
         /// </summary>
-        private void funcrecurse3(DefinitionArc retvalue)
+        private void FindDefLeafRec(DefinitionArc darc)
         {
-            if (retvalue.Children.Count > 0)
+            if (darc.Children.Count > 0)
             {
-                for (int ChIndex = 0; ChIndex < retvalue.Children.Count; ChIndex++)
+                for (int ChIndex = 0; ChIndex < darc.Children.Count; ChIndex++)
                 {
 
-                    funcrecurse3(retvalue.Children[ChIndex]);
+                    FindDefLeafRec(darc.Children[ChIndex]);
 
                 }
             }
             else
             {
-                if (retvalue.ToHref == href)
+                if (darc.ToHref == href)
                 {
-                    temp.Add(retvalue.ToHref.ToString());
+                    temp.Add(darc.ToHref.ToString());
                     Roleval = true;
                 }
                 else

@@ -86,7 +86,7 @@ namespace iFileCoreBase.Objects
         
         public override bool Equals(object obj)
         {
-            bool ew = false;
+            bool isEqual = false;
             TupleInstance inT = obj as TupleInstance;
             if (inT == null) return false;
             else
@@ -95,23 +95,23 @@ namespace iFileCoreBase.Objects
                 // Two tuples are equal when their child elements match by position, and so do their
                 // child tuples.
                 if (inT.ChildElements.Count != ChildElements.Count || inT.ChildTuples.Count != ChildTuples.Count) return false;
-                ew = true;
-                int xyz = 0;
-                for ( xyz = 0; xyz < ChildElements.Count; xyz++)
+                isEqual = true;
+                int i = 0;
+                for ( i = 0; i < ChildElements.Count; i++)
                 {
 
                     // InstanceElement.Equals ignores value, so value is compared here as well.
-                    if (!(inT.ChildElements[xyz].Equals(ChildElements[xyz]) && inT.ChildElements[xyz].value == ChildElements[xyz].value))
+                    if (!(inT.ChildElements[i].Equals(ChildElements[i]) && inT.ChildElements[i].value == ChildElements[i].value))
                     {
-                        ew = false;
+                        isEqual = false;
                         break;
                     }
                 }
-                for (xyz = 0; ew && xyz < ChildTuples.Count; xyz++)
+                for (i = 0; isEqual && i < ChildTuples.Count; i++)
                 {
-                    ew = ChildTuples[xyz].Equals(inT.ChildTuples[xyz]);
+                    isEqual = ChildTuples[i].Equals(inT.ChildTuples[i]);
                 }
-                return ew;
+                return isEqual;
             }
         }
        
@@ -407,7 +407,7 @@ namespace iFileCoreBase.Objects
 
         public override bool Equals(object obj)
         {
-            bool ew = false;
+            bool isEqual = false;
             InstanceElement inE = obj as InstanceElement;
             if (inE == null) return false;
             else
@@ -417,11 +417,11 @@ namespace iFileCoreBase.Objects
                 // match.
                 if (prefixElement == inE.prefixElement && contextRef == inE.contextRef && unitRef == inE.unitRef)
                 {
-                    ew = true;
+                    isEqual = true;
                     
                 }
 
-                return ew;
+                return isEqual;
             }
         }
     }

@@ -140,17 +140,17 @@ namespace iFileCoreBase.Render
                 // Several top-level arcs often start at the same concept. The existing node is
                 // reused by label text, so those arcs become siblings under one node. Two concepts
                 // with identical labels are merged as well.
-                bool found = true;
+                bool add = true;
                 foreach (TreeNode trn3 in trn1.Nodes)
                 {
                     if (trn3.Text == trn2.Text)
                     {
                         trn2 = trn3;
-                        found = false;
+                        add = false;
                         break;
                     }
                 }
-                if (found)
+                if (add)
                     trn1.Nodes.Add(trn2);
 
 
@@ -260,17 +260,17 @@ namespace iFileCoreBase.Render
                 SetDefCalLabelArc(ref trn2, calArc.FromHref, "http://www.xbrl.org/2003/role/label");
                 trn2.Tag = calArc;
                 // Top-level arcs sharing a source label are grouped under one node.
-                bool found = true;
+                bool add = true;
                 foreach (TreeNode trn3 in trn1.Nodes)
                 {
                     if (trn3.Text == trn2.Text)
                     {
                         trn2 = trn3;
-                        found = false;
+                        add = false;
                         break;
                     }
                 }
-                if (found)
+                if (add)
                     trn1.Nodes.Add(trn2);
 
                
@@ -321,17 +321,17 @@ namespace iFileCoreBase.Render
                 SetDefCalLabelArc(ref trn2,  dfArc.FromHref,"http://www.xbrl.org/2003/role/label");
 
                 trn2.Tag = dfArc;
-                bool found = true;
+                bool add = true;
                 foreach (TreeNode trn3 in trn1.Nodes)
                 {
                     if (trn3.Text == trn2.Text)
                     {
                         trn2 = trn3;
-                        found = false;
+                        add = false;
                         break;
                     }
                 }
-                if (found)
+                if (add)
                     trn1.Nodes.Add(trn2);
 
 

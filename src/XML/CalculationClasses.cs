@@ -122,18 +122,18 @@ namespace iFileCoreBase.XML
                         calArc.ToHref = calarc.FromHref;
                         calArc.ArcRole = calarc.ArcRole;
                         calArc.ToLabel = calarc.FromLabel;
-                        bool found = true;
+                        bool add = true;
                         foreach (CalculationArc caArc in caArcs)
                         {
                             // Several arcs leave the same root. Only the first creates a synthetic
                             // root, and that root gathers all of their children.
                             if (caArc.ToLabel == calArc.ToLabel)
                             {
-                                found = false;
+                                add = false;
                                 break;
                             }
                         }
-                        if (found)
+                        if (add)
                         {
                             GetCalculationTreeRecursive(ref calArc, ref calArcs);
                             caArcs.Add(calArc);
@@ -222,7 +222,7 @@ namespace iFileCoreBase.XML
                 roleRef.Href = extSchFilNam + "#" + caLi.Title;
                 if (!RoleList.Exists(r => r.RoleUri == roleRef.RoleUri)) RoleList.Add(roleRef);
 
-                bool found = true;
+                bool add = true;
                 foreach (RoleType rtype in roleTyps)
                 {
                     if (rtype.RoleUri == roleRef.RoleUri)
@@ -230,11 +230,11 @@ namespace iFileCoreBase.XML
                         // An existing role type keeps its id and gets the usage once.
                         roleRef.Href = extSchFilNam + "#" + rtype.Id;
                         if (!rtype.UsedOn.Contains("link:calculationLink")) rtype.UsedOn.Add("link:calculationLink");
-                        found = false;
+                        add = false;
                         break;
                     }
                 }
-                if (found)
+                if (add)
                 {
                     RoleType rtype = new RoleType();
                     rtype.Id = caLi.Title;
@@ -303,29 +303,29 @@ namespace iFileCoreBase.XML
            {
                CalculationArc calArc = list[i];
                Locator loc1 = new Locator() { Href = calArc.FromHref, Label = calArc.FromLabel };
-               bool found1 = true;
+               bool add = true;
                foreach (Locator loc in Locs)
                {
                    if (loc.Label == loc1.Label)
                    {
-                       found1 = false;
+                       add = false;
                        break;
                    }
                }
-               if (found1)
+               if (add)
                    Locs.Add(loc1);
 
                Locator loc2 = new Locator() { Href = calArc.ToHref, Label = calArc.ToLabel };
-               bool found2 = true;
+               bool add2 = true;
                foreach (Locator loc in Locs)
                {
                    if (loc.Label == loc2.Label)
                    {
-                       found2 = false;
+                       add2 = false;
                        break;
                    }
                }
-               if (found2)
+               if (add2)
                    Locs.Add(loc2);
            }
            return Locs;

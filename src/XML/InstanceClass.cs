@@ -584,40 +584,40 @@ namespace iFileCoreBase.XML
         {
             // insted of checking href use namespace url and name to get filtered contexts
             List<InstanceContext> lstValidInsCtxs = new List<InstanceContext>();
-            bool flag;
-            bool flag1;
+            bool isValid;
+            bool found;
             // A context is kept when every one of its members matches some input member by
             // Dimension and Domain local names only, with namespaces ignored. Contexts with no
             // members are always kept. An empty input list therefore keeps only member-less
             // contexts.
             foreach (var itmInsCtx in InstData.insCtxs)
             {
-                flag = true;
+                isValid = true;
                 // explicit member inside contexts loop
                 if (itmInsCtx.explicitMembers.Count > 0)
                 {
                     foreach (ExplicitMember itmExpCustom in itmInsCtx.explicitMembers)
                     {
-                        flag1 = false;
+                        found = false;
                         foreach (ExplicitMember itmExpMem in inpExplMems)
                         {
                             if (itmExpMem.Dimension == itmExpCustom.Dimension)
                             {
                                 if (itmExpMem.Domain == itmExpCustom.Domain)
                                 {
-                                    flag1 = true;
+                                    found = true;
                                 }
                             }
                         }
 
-                        if (flag1 == false)
+                        if (found == false)
                         {
-                            flag = false;
+                            isValid = false;
                             break;
                         }
                     }
                 }
-                if (flag == true)
+                if (isValid == true)
                     lstValidInsCtxs.Add(itmInsCtx);
             }
 
@@ -739,7 +739,7 @@ namespace iFileCoreBase.XML
             sbInst.Append("xmlns:link=\"http://www.xbrl.org/2003/linkbase\" ");
             sbInst.Append("xmlns:xlink=\"http://www.w3.org/1999/xlink\" ");
 
-            bool flag = false;
+            bool hasIso4217 = false;
 
             // The iso4217 prefix is declared only when some unit measure, numerator or denominator
             // starts with that prefix.
@@ -747,37 +747,37 @@ namespace iFileCoreBase.XML
             {
                 if (itmUn.Measure != null && itmUn.Measure.StartsWith("iso4217"))
                 {
-                    flag = true;
+                    hasIso4217 = true;
                     break;
                 }
 
                 if (itmUn.UnitNumerator != null && itmUn.UnitNumerator.StartsWith("iso4217"))
                 {
-                    flag = true;
+                    hasIso4217 = true;
                     break;
                 }
 
                 if (itmUn.UnitDenominator != null && itmUn.UnitDenominator.StartsWith("iso4217"))
                 {
-                    flag = true;
+                    hasIso4217 = true;
                     break;
                 }
             }
-            if (flag)
+            if (hasIso4217)
                 sbInst.Append("xmlns:iso4217=\"http://www.xbrl.org/2003/iso4217\" ");
 
-            bool flag1 = false;
+            bool hasDimensions = false;
             // xbrldi is declared only when some context has dimension members, since only those
             // contexts emit explicitMember or typedMember.
             foreach (var itmCtx in insd.insCtxs)
             {
                 if (itmCtx.explicitMembers != null && itmCtx.explicitMembers.Count > 0)
                 {
-                    flag1 = true;
+                    hasDimensions = true;
                     break;
                 }
             }
-            if (flag1)
+            if (hasDimensions)
                 sbInst.Append("xmlns:xbrldi=\"http://xbrl.org/2006/xbrldi\" ");
 
             sbInst.Append(Environment.NewLine);
