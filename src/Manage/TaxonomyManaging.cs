@@ -1642,13 +1642,13 @@ namespace iFileCoreBase.Manage
 
          public CalculationLink GetCalculationLink(string linkName)
          {
-             foreach (CalculationLinkbase Berln in _DTS.CalculationLinkbases)
+             foreach (CalculationLinkbase calBase in _DTS.CalculationLinkbases)
              {
-                 foreach (CalculationLink relln in Berln.CalculationLinks)
+                 foreach (CalculationLink calLn in calBase.CalculationLinks)
                  {
-                     if (relln.Role == linkName)
+                     if (calLn.Role == linkName)
                      {
-                         return relln;
+                         return calLn;
                      }
                  }
              }

@@ -13,7 +13,7 @@ namespace iFileCoreBase.Utils
       
         public static string ElrPart(this string extLink)
         {
-            string[] tmp = extLink.Split('/');
+            string[] tmp = extLink.Split(FwSlash);
             extLink = tmp[tmp.Length - 1];
             return extLink;
         }
